@@ -1,0 +1,46 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+
+public class QuestVictoryDefeatHUD : MonoBehaviour
+{
+    public BunnyRelicHUD Bunny;
+
+    public TMP_Text Name;
+    public TMP_Text Description;
+
+    public QuestInfo Quest { get; private set; }
+
+    /// <summary>
+    /// tempIndex is the one-based number shown after the localized "Quest" label.
+    /// </summary>
+    public void OnVictoryDisplayed(QuestInfo quest, int tempIndex)
+    {
+        Quest = quest;
+
+        Name.fontMaterial = Quest.IsComplete ? QuestHUD.Instance.CompleteMaterial : QuestHUD.Instance.DefaultMaterial;
+        Description.fontMaterial = Quest.IsComplete ? QuestHUD.Instance.CompleteMaterial : QuestHUD.Instance.DefaultMaterial;
+
+        Bunny.ToggleState(Quest.IsComplete ? QuestState.Complete : QuestState.Incomplete);
+
+        // "Quest" is the fallback when the key has no text.
+        var locaText = LocalizationManager.Instance.GetText("keyQuest", "Quest");
+
+        Name.text = locaText + " " + tempIndex;
+
+        if(quest.Type == QuestType.SpecificBounty)
+        {
+            var numberOfEnemies = quest.NumberOfEnemies;
+            Description.text = string.Format(quest.Description, numberOfEnemies);
+        }
+        else if(quest.Type == QuestType.Resource && quest.Resources.Any() && quest.Resources[0].ResourceType == QuestResourceType.DamageBullet)
+        {
+            var numberOfResources = quest.Resources[0].NumberOfResources;
+            Description.text = string.Format(quest.Description, numberOfResources);
+        }
+        else
+        {
+            Description.text = Quest.Description;
+        }
+    }
+}
