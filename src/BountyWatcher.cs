@@ -47,7 +47,7 @@ public class BountyWatcher : QuestWatcher
         if (enemiesHit.Count < Enemies.Count) return false;
         
 	    // A single Any entry compares the total kills of every type against its amount.
-	    if (Enemies.Count == 1 && Enemies[0].EnemyType == EnemyType.Any)
+	    if (Enemies.Count == 1 && Enemies[0].EnemyType == SpecificBountyEnemies.Any)
         {
             Debug.Log("[Bounty]: Any type: Total enemies killed: " + enemiesHit.Sum(e => e.NumberOfEnemies));
             return enemiesHit.Sum(e => e.NumberOfEnemies) >= Enemies[0].NumberOfEnemies;

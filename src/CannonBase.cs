@@ -11,6 +11,24 @@ public class CannonDataFile
     public CannonData[] cannons;
 }
 
+/// <summary>
+/// A cannon's placement and shot, as stored for a level.
+/// </summary>
+[System.Serializable]
+public class CannonData
+{
+    public int id;
+    public string name;
+    public float v0x;
+    public float v0y;
+    public TargetAreaData targetAreaData;
+    public Vector3 position;
+    public Quaternion rotation;
+    public string cartesianLocation;
+    public string worldLocation;
+    public string lookDirection;
+}
+
 public class CannonBase : MonoBehaviour
 {
     [Header("Cannon prefab parts")]

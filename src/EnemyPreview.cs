@@ -100,7 +100,7 @@ public class EnemyPreview : MonoBehaviour
     // The bar drains over the same seconds as the countdown, so it reaches empty as spawning
     // begins.
     TimerBarFill.DOFillAmount(0f, (float)SpawnTime).SetEase(Ease.Linear);
-    if (id == SpawnerId.Left)
+    if (id == SpawnerId.A0)
     {
       // A negative X scale mirrors the portrait on left-side spawners so it faces inward.
       EnemyPortrait.rectTransform.localScale = new Vector3(-1, 1, 1);
@@ -121,7 +121,7 @@ public class EnemyPreview : MonoBehaviour
     MyList = previews;
     IsTimerPaused = false;
     TimerBarFill.DOFillAmount(0f, (float)SpawnTime).SetEase(Ease.Linear);
-    if (id == SpawnerId.Left)
+    if (id == SpawnerId.A0)
     {
       EnemyPortrait.rectTransform.localScale = new Vector3(-1, 1, 1);
       EnemyQuantity.alignment = TextAlignmentOptions.TopLeft;
@@ -179,7 +179,7 @@ public class EnemyPreview : MonoBehaviour
     EnemiesSpawned = true;
     IsTimerPaused = true;
     // Moves five card-widths outward, to the left for left spawners and to the right otherwise.
-    var newAnchoredPos = Id == SpawnerId.Left
+    var newAnchoredPos = Id == SpawnerId.A0
       ? _rectTr.anchoredPosition.x - (_rectTr.rect.width * 5f)
       : _rectTr.anchoredPosition.x + (_rectTr.rect.width * 5f);
     _rectTr.DOAnchorPosX(newAnchoredPos, 0.5f).OnComplete(UnparentAndDestroy);

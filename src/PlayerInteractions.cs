@@ -60,7 +60,7 @@ public class PlayerInteractions : MonoBehaviour
 
                     // A cannon takes an interaction only while Idle; any other state swallows the
                     // press.
-                    if (cannon.CurrentState != Cannon.CannonState.Idle)
+                    if (cannon.CurrentState != Cannon.CannonState.Empty)
                         return;
                 }
 

@@ -97,8 +97,8 @@ public class QuestManager : MonoBehaviour
 		SetQuestHUD(_questsInfo);
 		SetQuestPauseHUD(_questsInfo);
 		
-		var quest2 = QuestsContainer.Quest2 != null ? QuestsContainer.Quest2 : null;
-		var quest3 = QuestsContainer.Quest3 != null ? QuestsContainer.Quest3 : null;
+		var quest2 = QuestsContainer.Quest2 != null ? (Quest)QuestsContainer.Quest2 : null;
+		var quest3 = QuestsContainer.Quest3 != null ? (Quest)QuestsContainer.Quest3 : null;
 
         // The last argument selects the saved quest slot, matching the watcher index passed to
         // AddWatcher below.

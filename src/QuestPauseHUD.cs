@@ -45,7 +45,7 @@ public class QuestPauseHUD : MonoBehaviour
     {
         // Placeholder quests, with an Id of -1 or an Unknown type, leave the element's text and
         // material as they were.
-        if (quest.Id == -1 || quest.Type == QuestType.Unknown)
+        if (quest.Id == -1 || quest.Type == QuestType.Undefined)
             return;
 
         questElement.Text.fontMaterial = quest.IsComplete ? QuestHUD.Instance.CompleteMaterial : QuestHUD.Instance.DefaultMaterial;

@@ -23,6 +23,7 @@ public enum SpecificBountyEnemies
 [System.FlagsAttribute]
 public enum FlexBountyEnemies
 {
+    None = 0,
     Melee = 1,
     Ranged = 2,
     AdvMelee = 4,
@@ -52,6 +53,7 @@ public enum QuestType
 public enum QuestState
 {
     Incomplete,
+    InProgress = Incomplete,
     Complete,
     Failed
 }
@@ -65,4 +67,38 @@ public enum QuestResourceType
     DamageBullet,
     SlowBullet,
     StunBullet,
+}
+
+/// <summary>
+/// Same names and bits as FlexBountyEnemies: one bit for each enemy kind that hurt the castle or
+/// cast a spell.
+/// </summary>
+[System.FlagsAttribute]
+public enum EnemyDamageType
+{
+    Melee = 1,
+    Ranged = 2,
+    AdvMelee = 4,
+    AdvRanged = 8,
+    SpBuffer = 16,
+    SpTransmuter = 32,
+    SpDisabler = 64
+}
+
+/// <summary>
+/// How a bullet hit counts for a bounty quest.
+/// </summary>
+[System.FlagsAttribute]
+public enum BountyCondition
+{
+    Kill = 1,
+    Stun = 2,
+    Slow = 4
+}
+
+public enum BountyType
+{
+    Flexible,
+    Specific,
+    Generic
 }

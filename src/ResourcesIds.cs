@@ -21,11 +21,68 @@ public enum LookDirection
 }
 
 [Serializable]
+public enum CartesianLocation
+{
+    Left,
+    Right
+}
+
+/// <summary>
+/// Physics layers compared by number; the numbers match the project's layer table.
+/// </summary>
+public enum Layers
+{
+    Scales = 14
+}
+
+/// <summary>
+/// Values are list indexes and are stored as ints, so the order must not change.
+/// </summary>
+public enum ArcId
+{
+    Arc1,
+    Arc2,
+    Arc3,
+    Arc4
+}
+
+public enum Difficulty
+{
+    Easy,
+    Normal,
+    Hard
+}
+
+/// <summary>
+/// Same order as the character keys in LocalizationConsts.Keys.
+/// </summary>
+public enum CharacterId
+{
+    Monica,
+    Cebolinha,
+    Cascao,
+    Magali,
+    ChicoBento,
+    Bidu,
+    Franjinha,
+    Floquinho,
+    DoContra,
+    Nimbus,
+    Jeremias,
+    Marina,
+    Piteco,
+    Astronauta,
+    Jotalhao,
+    Fennotro
+}
+
+[Serializable]
 public enum LayoutType
 {
-    Default,
+    None,
     Split,
-    SplitJoy
+    SplitJoy,
+    Keyboard
 }
 
 /// <summary>
@@ -69,7 +126,8 @@ public enum Language
 {
     Português,
     English,
-    Español
+    Español,
+    Developer
 }
 
 /// <summary>

@@ -57,3 +57,18 @@ public class Spawner
     }
   }
 }
+
+/// <summary>
+/// How many enemies of each kind a spawner sends.
+/// </summary>
+[System.Serializable]
+public class EnemySet
+{
+  public int MeleeEnemies;
+  public int RangedEnemies;
+  public int AdvancedMeleeEnemies;
+  public int AdvancedRangedEnemies;
+  public int SpecialistTransmuterEnemies;
+  public int SpecialistDisablerEnemies;
+  public int SpecialistBufferEnemies;
+}

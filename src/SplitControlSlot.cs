@@ -47,7 +47,7 @@ public class SplitControlSlot : MonoBehaviour
   /// Registers the joystick with the player only when it has just connected, then restores a saved
   /// layout for that joystick if one exists, else layout 0.
   /// </summary>
-  public void OnSlotEnabled(Joystick joystick, Player player, bool wasConnected)
+  public void OnSlotEnabled(Joystick joystick, Player player, bool wasConnected = false)
   {
     Debug.LogWarning("[Slot]: Assigning slot " + name + " to player " + player.id + " with joystick " +
                      joystick.name);
@@ -84,7 +84,7 @@ public class SplitControlSlot : MonoBehaviour
   /// Resets to layout 0 so the next enable starts clean; the keyboard slot is re-enabled only once
   /// no joysticks remain.
   /// </summary>
-  public void OnSlotDisabled(Joystick joystick, bool wasDisconnected)
+  public void OnSlotDisabled(Joystick joystick = null, bool wasDisconnected = false)
   {
     LayoutIndex = 0;
     CurrentLayout = Layouts[0];
@@ -272,10 +272,12 @@ public class SplitInfo
   }
 }
 
-public enum LayoutType
+/// <summary>
+/// A layout a slot offers and the object shown while it is chosen.
+/// </summary>
+[System.Serializable]
+public class ControlLayout
 {
-  Gamepad,
-  Split,
-  SplitJoy,
-  Keyboard
+  public LayoutType LayoutType;
+  public GameObject LayoutGO;
 }

@@ -304,7 +304,7 @@ public class WaveManager : MonoBehaviour
         // Spawners disabled in the wave data are removed here, so previews only cover points
         // actually used.
         LevelSpawner[] possibleSpawners = spawners.Where(s => !s.IsDisabled).ToArray();
-        EnemyPreviewManager.Instance.AddEnemyPreviews(possibleLevelSpawners: possibleSpawners);
+        EnemyPreviewManager.Instance.AddEnemyPreviews(spawners: possibleSpawners);
     }
 
     /// <summary>

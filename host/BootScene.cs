@@ -1,0 +1,35 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// What the boot scene holds: the GameManager with its assets, and the loading screen with its
+/// tips. Fields are set while the objects are inactive, as the scene would hold them before waking.
+/// </summary>
+public static class BootScene
+{
+    #region Build
+    public static void Build()
+    {
+        var gameManagerObject = new GameObject("Game Manager");
+        gameManagerObject.SetActive(false);
+        var gameManager = gameManagerObject.AddComponent<GameManager>();
+        gameManager.CharacterDatabase = Resources.Load<CharacterSettings>("Settings/Character Database");
+        gameManager.PlayerSettings = Resources.Load<PlayerSettings>("Settings/Player Settings");
+        gameManagerObject.SetActive(true);
+
+        var loadingObject = new GameObject("Load Manager");
+        loadingObject.SetActive(false);
+        var loadingManager = loadingObject.AddComponent<LoadingManager>();
+        loadingManager.backgroundTips = loadingObject.AddComponent<CanvasGroup>();
+        loadingManager.TipsText = new GameObject("Tips Text").AddComponent<TextMeshProUGUI>();
+        loadingManager.TipsText.transform.SetParent(loadingObject.transform);
+        loadingManager.LoadingTime = 1f;
+        loadingManager.Tips = new string[14];
+        for (int i = 0; i < loadingManager.Tips.Length; i++)
+        {
+            loadingManager.Tips[i] = $"keyTip{i + 1:00}";
+        }
+        loadingObject.SetActive(true);
+    }
+    #endregion
+}

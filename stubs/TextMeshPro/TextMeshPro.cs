@@ -1,0 +1,7 @@
+// Stand-in for TextMeshPro (TMPro.TextMeshPro): the world-space text component.
+namespace TMPro
+{
+    public class TextMeshPro : TMP_Text
+    {
+    }
+}

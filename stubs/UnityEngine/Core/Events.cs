@@ -1,0 +1,82 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvents holding runtime listeners.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    /// <summary>Common part: an ordered list of listeners (a delegate type per event arity).</summary>
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized]
+        internal List<Delegate> _listeners = new List<Delegate>();
+
+        protected void Add(Delegate call) => Listeners.Add(call);
+        protected void Remove(Delegate call) => Listeners.Remove(call);
+
+        public void RemoveAllListeners() => Listeners.Clear();
+
+        /// <summary>Snapshot of the listeners, so a listener may add or remove listeners while being invoked.</summary>
+        protected Delegate[] Calls => Listeners.ToArray();
+
+        // Lazily created: events built by JsonUtility or Instantiate skip the field initializer.
+        private List<Delegate> Listeners => _listeners ??= new List<Delegate>();
+
+        /// <summary>Copy with the same listeners (used by Instantiate).</summary>
+        internal UnityEventBase CloneListeners()
+        {
+            UnityEventBase copy = (UnityEventBase)MemberwiseClone();
+            copy._listeners = new List<Delegate>(Listeners);
+            return copy;
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => Add(call);
+        public void RemoveListener(UnityAction call) => Remove(call);
+
+        public void Invoke()
+        {
+            foreach (Delegate d in Calls)
+            {
+                ((UnityAction)d)();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => Add(call);
+        public void RemoveListener(UnityAction<T0> call) => Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (Delegate d in Calls)
+            {
+                ((UnityAction<T0>)d)(arg0);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) => Add(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
+
+        public void Invoke(T0 arg0, T1 arg1)
+        {
+            foreach (Delegate d in Calls)
+            {
+                ((UnityAction<T0, T1>)d)(arg0, arg1);
+            }
+        }
+    }
+}

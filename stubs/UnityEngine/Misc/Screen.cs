@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine (UnityEngine.Screen, Resolution, Cursor, Input, KeyCode): display state kept in memory; input comes through Rewired.
+using UnityEngine;
+
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
+    /// <summary>A 1920 x 1080 full-screen display offering a few common resolutions.</summary>
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static bool fullScreen { get; set; } = true;
+
+        public static Resolution[] resolutions => new[]
+        {
+            new Resolution { width = 1280, height = 720 },
+            new Resolution { width = 1366, height = 768 },
+            new Resolution { width = 1600, height = 900 },
+            new Resolution { width = 1920, height = 1080 }
+        };
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+    }
+
+    public enum KeyCode
+    {
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53
+    }
+
+    /// <summary>Unity's own input: never pressed here, all game input comes through Rewired.</summary>
+    public static class Input
+    {
+        public static bool GetKeyDown(KeyCode key) => false;
+    }
+}

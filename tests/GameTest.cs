@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using DG.Tweening;
+using Rewired;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: each starts from a clean world (no objects, no save, no prefs, time running)
+/// and drives the game only through EngineLoop.Frame and the stand-ins' input.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected const float FrameTime = 1f / 60f;
+
+    protected GameTest()
+    {
+        ResetWorld(true);
+    }
+
+    public void Dispose()
+    {
+        ResetWorld(true);
+    }
+
+    /// <summary>
+    /// Clears every object, tween, input and sound of the run; with deleteFiles the save and the
+    /// prefs go too, without them a later boot reads them back as a restarted game would.
+    /// </summary>
+    protected static void ResetWorld(bool deleteFiles)
+    {
+        EngineLoop.Reset();
+        DOTween.KillAll();
+        ReInput.Reset();
+        AkSoundEngine.Posted.Clear();
+        AkSoundEngine.LoadedBanks.Clear();
+        AkSoundEngine.RtpcValues.Clear();
+
+        if (!deleteFiles)
+        {
+            return;
+        }
+
+        PlayerPrefs.DeleteAll();
+        var saveFolder = new WindowsMacFileManager().SavePath();
+        if (Directory.Exists(saveFolder))
+        {
+            Directory.Delete(saveFolder, true);
+        }
+    }
+
+    protected static void Frames(int count, float deltaTime = FrameTime)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            EngineLoop.Frame(deltaTime);
+        }
+    }
+
+    /// <summary>
+    /// Runs frames for the given scaled seconds.
+    /// </summary>
+    protected static void Seconds(float seconds)
+    {
+        Frames(Mathf.CeilToInt(seconds / FrameTime));
+    }
+
+    /// <summary>
+    /// Builds the boot scene as the start does and runs its first frame.
+    /// </summary>
+    protected static void Boot()
+    {
+        BootScene.Build();
+        Frames(1);
+    }
+
+    /// <summary>
+    /// A press and release of an action on a controller, one frame each.
+    /// </summary>
+    protected static void Tap(Controller controller, string action, float value = 1f)
+    {
+        controller.SetActionValue(action, value);
+        Frames(1);
+        controller.SetActionValue(action, 0f);
+        Frames(1);
+    }
+}
