@@ -24,7 +24,7 @@ public static class Program
         LoadingManager.Instance.LoadScene(SceneHelper.MainMenu);
 
         int frames = 0;
-        while (frames < MaxFrames && !MainMenuReady())
+        while (frames < MaxFrames && !MainMenuReady() && !Application.QuitRequested)
         {
             EngineLoop.Frame(FrameTime);
             frames++;

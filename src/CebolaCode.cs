@@ -48,16 +48,16 @@ public class CebolaCode : MonoBehaviour
             else if (GetUiButtonDown(33))
                 _combination.Add(33);
 
-            // Compares only the first entry: a match with an incomplete sequence keeps waiting, a
-            // match with a complete sequence activates the mode, and a mismatch resets. In every
-            // other case the loop breaks after the reset below.
+            // Compares every entry pressed so far: matches keep waiting, a match of the last entry
+            // activates the mode, and a mismatch resets. In every other case the loop breaks after
+            // the reset below.
             for (int i = 0; i < _cebolaCode.Length; i++)
             {
                 if (i >= _combination.Count) continue;
 
                 if (_cebolaCode[i] == _combination[i])
                 {
-                    if (_combination.Count != _cebolaCode.Length) continue;
+                    if (i != _cebolaCode.Length - 1) continue;
 
                     LocalizationManager.Instance.ActivateCebolaMode();
                 }

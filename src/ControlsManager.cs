@@ -280,7 +280,7 @@ public class ControlsManager : MonoBehaviour
                 player.controllers.maps.SetMapsEnabled(true, ControllerType.Keyboard, 1, 0);
 
                 player.controllers.maps.SetMapsEnabled(false, ControllerType.Keyboard, 0, GetLayoutKeyboard(0, split.LayoutType));
-                player.controllers.maps.SetMapsEnabled(false, ControllerType.Keyboard, 1, GetLayoutKeyboard(1, split.LayoutType));
+                player.controllers.maps.SetMapsEnabled(false, ControllerType.Keyboard, 1, GetLayoutKeyboard(0, split.LayoutType));
 
             }
             else

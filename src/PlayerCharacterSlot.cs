@@ -280,7 +280,7 @@ public class PlayerCharacterSlot : MonoBehaviour
 
         if (character.CharacterId != CharacterId.Fennotro)
         {
-            CharacterName.text = LocalizationManager.Instance.GetText(character.Key, character.Name);
+            CharacterName.text = character.IsUnlocked ? LocalizationManager.Instance.GetText(character.Key, character.Name) : character.Name;
         }
         else
         {

@@ -54,6 +54,9 @@ public class BootTests : GameTest
     public void EmptyQuestSlotsComeBackFromTheSaveAsUndefinedQuests()
     {
         Boot();
+        var data = DataManager.Instance.Data;
+        data.easyData[0].levels[0].quests[1] = null;
+        new WindowsMacFileManager().SaveFile(ref data);
 
         var quests = SavedLevels(ArcId.Arc1, Difficulty.Easy)[0].quests;
 

@@ -36,6 +36,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
         private static string Root => Path.Combine(Application.dataPath, "Resources");
 
@@ -113,8 +114,17 @@ namespace UnityEngine
             return so;
         }
 
-        /// <summary>The ScriptableObject class of that name in the loaded assemblies (the game's, mostly).</summary>
+        /// <summary>The ScriptableObject class of that name in the loaded assemblies (the game's, mostly); found ones are kept.</summary>
         private static Type FindType(string name)
+        {
+            if (!_types.TryGetValue(name, out Type type) && (type = SearchType(name)) != null)
+            {
+                _types[name] = type;
+            }
+            return type;
+        }
+
+        private static Type SearchType(string name)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
             {

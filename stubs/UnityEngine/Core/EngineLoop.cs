@@ -139,7 +139,8 @@ namespace UnityEngine
         /// </summary>
         public static void Reset()
         {
-            foreach (GameObject go in GameObject.All.Where(g => g.transform.parent == null).ToList())
+            // Scene objects go first and the DontDestroyOnLoad ones last, as when the player quits.
+            foreach (GameObject go in GameObject.All.Where(g => g.transform.parent == null).OrderBy(g => g._dontDestroyOnLoad).ToList())
             {
                 go.DestroyNow();
             }
@@ -148,6 +149,7 @@ namespace UnityEngine
             _ordered = null;
             Time.timeScale = 1f;
             Application.QuitRequested = false;
+            Screen.Reset();
             SceneManager.Reset();
             Resources.Reset();
         }

@@ -156,14 +156,14 @@ namespace UnityEngine
         #region Components
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        /// <summary>Adds the [RequireComponent] types first; a Transform subtype replaces the Transform.</summary>
+        /// <summary>Adds the [RequireComponent] types first (a type requiring itself is added once); a Transform subtype replaces the Transform.</summary>
         public Component AddComponent(Type componentType)
         {
             foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
             {
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                 {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null)
+                    if (t != null && !t.IsAbstract && t != componentType && GetComponent(t) == null)
                     {
                         AddComponent(t);
                     }

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Screen, Resolution, Cursor, Input, KeyCode): display state kept in memory; input comes through Rewired.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace UnityEngine
@@ -30,6 +31,12 @@ namespace UnityEngine
             Screen.height = height;
             fullScreen = fullscreen;
         }
+
+        /// <summary>Back to the start display (EngineLoop.Reset).</summary>
+        internal static void Reset()
+        {
+            SetResolution(1920, 1080, true);
+        }
     }
 
     public static class Cursor
@@ -46,9 +53,17 @@ namespace UnityEngine
         Alpha5 = 53
     }
 
-    /// <summary>Unity's own input: never pressed here, all game input comes through Rewired.</summary>
+    /// <summary>Unity's own keyboard input (the game's debug keys); all game input comes through Rewired.</summary>
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) => false;
+        private static readonly Dictionary<KeyCode, int> _downFrames = new Dictionary<KeyCode, int>();
+
+        public static bool GetKeyDown(KeyCode key) => _downFrames.TryGetValue(key, out int frame) && frame == Time.frameCount;
+
+        /// <summary>Stand-in only: the key goes down in the next frame (down for that frame only).</summary>
+        public static void PressKey(KeyCode key)
+        {
+            _downFrames[key] = Time.frameCount + 1;
+        }
     }
 }

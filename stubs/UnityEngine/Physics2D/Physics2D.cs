@@ -18,6 +18,9 @@ namespace UnityEngine
         /// <summary>Boxes closer than this count as touching, so a body resting on a floor stays in contact.</summary>
         private const float ContactOffset = 0.01f;
 
+        /// <summary>Unity's default material friction, applied to bodies resting on a floor.</summary>
+        private const float Friction = 0.4f;
+
         private static readonly HashSet<(Collider2D, Collider2D)> _ignored = new HashSet<(Collider2D, Collider2D)>(new PairComparer());
         /// <summary>Pairs in contact after the last step, with true for a trigger contact.</summary>
         private static Dictionary<(Collider2D, Collider2D), bool> _contacts = new Dictionary<(Collider2D, Collider2D), bool>(new PairComparer());
@@ -216,6 +219,11 @@ namespace UnityEngine
                     else
                     {
                         push.y = shape.Min.y + shape.Max.y < other.Min.y + other.Max.y ? -depthY : depthY;
+                        if (push.y > 0f && v.y < 0f)
+                        {
+                            // Friction on a floor takes at most 0.4 x the stopped fall speed off the sliding speed.
+                            v.x = Math.Sign(v.x) * Mathf.Max(0f, Mathf.Abs(v.x) + Friction * v.y);
+                        }
                         v.y = v.y * push.y < 0f ? 0f : v.y;
                     }
                     body.transform.position += (Vector3)push;
