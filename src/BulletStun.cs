@@ -59,14 +59,15 @@ public class BulletStun : MonoBehaviour
         BulletBase._rb2D.simulated = false;
         currentTargetArea = BulletBase.TargetArea;
 
-        // A null entry removes itself and then returns from the whole method, so the stats,
-        // effect, sound and quest checks are all skipped for that hit.
+        // Null entries are removed in place and the index steps back so the next entry is not
+        // skipped.
         for (int i = 0; i < currentTargetArea.enemies.Count; i++)
         {
             if (currentTargetArea.enemies[i] == null)
             {
                 currentTargetArea.enemies.RemoveAt(i);
-                return;
+                i--;
+                continue;
             }
 
             currentTargetArea.enemies[i].Stunned(StunTime);

@@ -187,10 +187,8 @@ public class CannonBase : MonoBehaviour
         // 4.9 drop under gravity of -9.8 gives 1 second. The returned time is not used by Fire or
         // the predictor.
         float time = (Mathf.Sqrt(-2 * v0y / gravity) + Mathf.Sqrt(2 * -(verticalDistance - v0y) / gravity));
-        // localEulerAngles are in degrees, but Mathf.Cos and Mathf.Sin take radians, so the angle
-        // is used as is.
-        Vector2 v0x = new Vector2(Mathf.Cos(CannonBody.localEulerAngles.z) * (V0x * forward), 0);
-        Vector2 v0y2 = new Vector2(0, Mathf.Sin(CannonBody.localEulerAngles.z) * V0y);
+        Vector2 v0x = new Vector2(Mathf.Cos(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * (V0x * forward), 0);
+        Vector2 v0y2 = new Vector2(0, Mathf.Sin(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * V0y);
 
         return new BulletLaunchData(new Vector2(v0x.x, v0y2.y), time);
     }

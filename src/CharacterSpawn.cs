@@ -124,16 +124,16 @@ public class CharacterSpawn : MonoBehaviour
                 playerBase.RewiredPlayer.controllers.AddController(ControllerType.Joystick, item.id, true);
             }
 
-            // Return early once a joystick is bound. SetPlayerNumber and Character are then never
-            // set on that path.
+            playerBase.SetPlayerNumber(PlayerNumber);
+            playerBase.Character = GameManager.Instance.CharacterDatabase.Characters[PlayerNumber].CharacterId;
+
+            // Return early once a joystick is bound.
             if (playerBase.RewiredPlayer.controllers.joystickCount > 0) return;
             // Only one spawned player may fall back to the system player, which covers keyboard
             // input with no joystick.
             if (LevelManager.Instance.PlayersBase.Any(p => p.RewiredPlayer.id == ReInput.players.SystemPlayer.id)) return;
 
             playerBase.RewiredPlayer = Rewired.ReInput.players.SystemPlayer;
-            playerBase.SetPlayerNumber(PlayerNumber);
-            playerBase.Character = GameManager.Instance.CharacterDatabase.Characters[PlayerNumber].CharacterId;
         }
     }
 }

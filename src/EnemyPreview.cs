@@ -84,9 +84,7 @@ public class EnemyPreview : MonoBehaviour
   public void SetEnemyPreview(SpawnerId id, int numberOfEnemies, int delay, EnemyType enemyType,
     List<EnemyPreview> previews, Vector3 spawnPoint)
   {
-    // The delay is counted twice: once here and again in SpawnTime, e.g. preview 5 and delay 3
-    // gives 3 + 8 = 11 seconds.
-    int enemyPreviewTime = GetEnemyPreviewTime(enemyType) + delay;
+    int enemyPreviewTime = GetEnemyPreviewTime(enemyType);
 
     enemyPrefab = Resources.Load<GameObject>(PrefabPath + enemyType.ToString());
     enemySpawnPosition = spawnPoint;

@@ -103,7 +103,7 @@ public class PanelManager : MonoBehaviour
         {
             ControllerRecommended.gameObject.SetActive(true);
             whiteBackground.gameObject.SetActive(true);
-            whiteBackground.gameObject.SetActive(true);
+            controllerRecommendedText.gameObject.SetActive(true);
 
             ControllerRecommended.alpha = 0;
             controllerRecommendedText.color = new Color(controllerRecommendedText.color.r, controllerRecommendedText.color.g, controllerRecommendedText.color.b, 0);

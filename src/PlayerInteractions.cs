@@ -68,11 +68,9 @@ public class PlayerInteractions : MonoBehaviour
             }
             else
             {
-                for (int i = 0; i < nearInteractables.Count; i++)
+                for (int i = nearInteractables.Count - 1; i >= 0; i--)
                 {
                     nearInteractables[i].ReturnToNormal();
-                    // RemoveAt inside a forward loop skips the element after each removed one, so
-                    // one press may not clear the whole list.
                     nearInteractables.RemoveAt(i);
                 }
             }
@@ -114,9 +112,7 @@ public class PlayerInteractions : MonoBehaviour
 
             for (int i = 0; i < nearInteractables.Count; i++)
             {
-                // Compares this world position with the candidate's localPosition; the two match
-                // only for objects placed directly under the scene root.
-                newDistance = Vector3.Distance(_tr.position, nearInteractables[i].transform.localPosition);
+                newDistance = Vector3.Distance(_tr.position, nearInteractables[i].transform.position);
                 if (newDistance < closestDistance)
                 {
                     closestDistance = newDistance;
@@ -141,7 +137,7 @@ public class PlayerInteractions : MonoBehaviour
 
             // Non-selected candidates are dropped and come back only when CheckInteractivity is
             // called for them again.
-            for (int i = 0; i < nearInteractables.Count; i++)
+            for (int i = nearInteractables.Count - 1; i >= 0; i--)
             {
                 if (nearInteractables[i] != SelectedObject)
                 {
@@ -170,7 +166,7 @@ public class PlayerInteractions : MonoBehaviour
 
             for (int i = 0; i < nearCastleInteractables.Count; i++)
             {
-                newDistance = Vector3.Distance(_tr.position, nearCastleInteractables[i].transform.localPosition);
+                newDistance = Vector3.Distance(_tr.position, nearCastleInteractables[i].transform.position);
                 if (newDistance < closestDistance)
                 {
                     closestDistance = newDistance;
@@ -191,7 +187,7 @@ public class PlayerInteractions : MonoBehaviour
 
             SelectedCastleObject.Highlight();
 
-            for (int i = 0; i < nearCastleInteractables.Count; i++)
+            for (int i = nearCastleInteractables.Count - 1; i >= 0; i--)
             {
                 if (nearCastleInteractables[i] != SelectedCastleObject)
                 {

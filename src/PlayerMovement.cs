@@ -228,8 +228,7 @@ public class PlayerMovement : MonoBehaviour
 
         if (PlayerBase.PlayerInput.GetJumpButton && IsGrounded)
         {
-            // Jump sets a fixed vertical speed of 12; JumpForce from settings isn't used here.
-            PlayerBase.Rigidbody.velocity = new Vector2(PlayerBase.Rigidbody.velocity.x, 12);
+            PlayerBase.Rigidbody.velocity = new Vector2(PlayerBase.Rigidbody.velocity.x, JumpForce);
             PlayerBase.Animator.SetBool("IsJump", true);
 
             StartCoroutine(JumpAnimationDelay());

@@ -71,7 +71,7 @@ public class StationDisable : MonoBehaviour
                 currentPlayer = null;
 
                 AudioManager.Instance.PlayEvent("Cleaning_Cannon_End", gameObject);
-                AudioManager.Instance.StopEvent("Cleaning_Cannon_End", gameObject);
+                AudioManager.Instance.StopEvent("Cleaning_Cannon", gameObject);
             }
         }
     }
