@@ -205,6 +205,9 @@ public class CastleStationTests : GameTest
         Assert.Same(second.gameObject, cannon.CannonBase.TargetArea);
         Assert.Equal((6f, 4f), (cannon.CannonBase.V0x, cannon.CannonBase.V0y));
         Assert.Equal(30f, cannon.transform.eulerAngles.z, 1);
+        Frames(1);
+        var arc = cannon.CannonBase.Trajectory.predictionPoints;
+        Assert.True(arc[1].y > arc[0].y, "a barrel raised 30 degrees shoots upward");
 
         Tap(_pad, "CastleInteract");
         Seconds(0.6f);

@@ -1,9 +1,12 @@
 using System;
 using System.Linq;
+using Rewired;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 /// <summary>
 /// What a level scene holds for the waves, the enemies and the level's end, and the enemy prefabs
@@ -13,20 +16,25 @@ public static class EnemyScene
 {
     #region Scene
     public const float LeftGateX = -12f, RightGateX = 6f, A0X = -20f, B0X = 14f;
-    public const string WavesPath = "Settings/Waves/Level 01/";
+    public const string WavesPath = "Settings/Waves/Level 01/", Level = "SCN_L01_I00";
+    public static Joystick[] Pads;
 
     /// <summary>
-    /// After the boot: two players join Level 01 of the difficulty, LevelScene builds the level, then the
-    /// parts of the waves and the level's end: castle gates, the HUD's castle health, wave warnings and
-    /// canvas, analytics, the WaveManager with its spawn points and the EnemyPreviewManager; they wake on
-    /// the next frame.
+    /// After the boot: the level's scene is loaded, two players join (once) Level 01 of the difficulty,
+    /// LevelScene builds the level, then the parts of the waves and the level's end: castle gates, the
+    /// HUD's castle health, wave warnings and canvas, analytics, the WaveManager with its spawn points
+    /// and the EnemyPreviewManager; they wake on the next frame.
     /// </summary>
     public static WaveManager Build(Difficulty difficulty = Difficulty.Easy)
     {
+        SceneManager.LoadScene(Level);
+        EngineLoop.Frame(1f / 60f);
         GameManager.Instance.ChangeDifficulty((int)difficulty);
-        GameManager.Instance.SetLevel("SCN_L01_I00", ArcId.Arc1, 0, 1);
-        LevelScene.Join(CharacterId.Monica);
-        LevelScene.Join(CharacterId.Cebolinha);
+        GameManager.Instance.SetLevel(Level, ArcId.Arc1, 0, 1);
+        if (GameManager.Instance.PlayersInfo.Count == 0)
+        {
+            Pads = new[] { LevelScene.Join(CharacterId.Monica), LevelScene.Join(CharacterId.Cebolinha) };
+        }
         EnemyPrefabs();
         LevelScene.Build();
 
@@ -49,8 +57,8 @@ public static class EnemyScene
         waveManager.LevelWavesFile = Resources.Load<LevelWaves>(WavesPath + "Normal");
         waveManager.HardWavesFile = Resources.Load<LevelWaves>(WavesPath + "Hard");
         waveManager.WarningTimeBeforeSpawn = 5;
-        waveManager.A0SpawnPoint = LevelScene.Child(waves, "A0", new Vector3(A0X, 0f)).transform;
-        waveManager.B0SpawnPoint = LevelScene.Child(waves, "B0", new Vector3(B0X, 0f)).transform;
+        waveManager.A0SpawnPoint = LevelScene.Child(waves, "A0", new Vector3(A0X, 1f)).transform;
+        waveManager.B0SpawnPoint = LevelScene.Child(waves, "B0", new Vector3(B0X, 1f)).transform;
 
         var previews = LevelScene.Inactive("Enemy Preview Manager", Vector3.zero);
         var previewManager = previews.AddComponent<EnemyPreviewManager>();
@@ -76,8 +84,8 @@ public static class EnemyScene
     {
         var go = LevelScene.Inactive(right ? "Right Gate" : "Left Gate", new Vector3(x, 1.5f));
         go.layer = 13;
-        go.AddComponent<BoxCollider2D>().size = new Vector2(1f, 3f);
-        go.GetComponent<BoxCollider2D>().isTrigger = true;
+        var box = go.AddComponent<BoxCollider2D>();
+        (box.size, box.isTrigger) = (new Vector2(1f, 3f), true);
         go.AddComponent<SpriteRenderer>();
         var gate = go.AddComponent<CastleGate>();
         gate.IsRightGate = right;
@@ -168,14 +176,25 @@ public static class EnemyScene
         return enemy;
     }
 
-    /// <summary>
-    /// An enemy of the type placed at x as a preview card would spawn it, for the spawner's side.
-    /// </summary>
-    public static EnemyBase Spawn(EnemyType type, float x, float y = 0f)
+    /// <summary>An enemy of the type placed at (x, y) as a preview card spawns it, of the spawner on its side.</summary>
+    public static EnemyBase Spawn(EnemyType type, float x, float y = 0.5f)
     {
-        var enemy = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(PrefabPath(type)), new Vector3(x, y, 0f), Quaternion.identity).GetComponent<EnemyBase>();
+        var enemy = Object.Instantiate(Resources.Load<GameObject>(PrefabPath(type)), new Vector3(x, y), Quaternion.identity).GetComponent<EnemyBase>();
         enemy.SpawnerId = x < 0f ? SpawnerId.A0 : SpawnerId.B0;
         return enemy;
+    }
+
+    /// <summary>A bullet of the ammo landing on a target area at x (what stands there is hit), then the area goes.</summary>
+    public static void Shoot(ItemId ammo, float x)
+    {
+        var area = LevelScene.TargetArea(x, 9);
+        EngineLoop.Frame(1f / 60f);
+        var bullet = Object.Instantiate(Resources.Load<GameObject>(LevelScene.BulletPath + ammo), new Vector3(x, 1.3f), Quaternion.identity).GetComponent<BulletBase>();
+        for (int i = 0; i < 30 && bullet._rb2D.simulated; i++)
+        {
+            EngineLoop.Frame(1f / 60f);
+        }
+        Object.Destroy(area.gameObject);
     }
     #endregion
 }
@@ -186,28 +205,144 @@ public static class EnemyScene
 /// </summary>
 public class EnemyTests : GameTest
 {
+    private static Image HealthBar => HUDManager.Instance.CastleHealthHUD.healthBar;
+
+    #region E2 Basic and advanced enemies
     [Fact]
     public void ABasicMeleeEnemyWalksToTheGateStopsInRangeAndDamagesTheCastleEachAttackDelay()
     {
-        var t = System.Diagnostics.Stopwatch.StartNew();
         Boot();
-        Console.WriteLine("boot took " + t.ElapsedMilliseconds);
         EnemyScene.Build();
-        Console.WriteLine("build took " + t.ElapsedMilliseconds);
-        Frames(1);
-        Console.WriteLine("frame took " + t.ElapsedMilliseconds);
         var enemy = EnemyScene.Spawn(EnemyType.BasicMelee, EnemyScene.LeftGateX - 4f);
-        var bar = HUDManager.Instance.CastleHealthHUD.healthBar;
 
-        t.Restart();
         Seconds(3.8f);
-        Console.WriteLine("3.8s took " + t.ElapsedMilliseconds);
         Assert.InRange(enemy.transform.position.x, EnemyScene.LeftGateX - 0.7f, EnemyScene.LeftGateX - 0.3f);
-        Assert.Equal(1f, bar.fillAmount);
-        Seconds(1.5f);
-        Assert.Equal(119f / 120f, bar.fillAmount, 4);
-        Seconds(1.5f);
-        Assert.Equal(118f / 120f, bar.fillAmount, 4);
         Assert.Equal(Vector2.zero, enemy._rb2D.velocity);
+        Assert.Equal(1f, HealthBar.fillAmount);
+        for (int i = 0; i < 180 && HealthBar.fillAmount == 1f; i++)
+        {
+            Frames(1);
+        }
+        Assert.Equal(119f / 120f, HealthBar.fillAmount, 4);
+        Seconds(1.4f);
+        Assert.Equal(119f / 120f, HealthBar.fillAmount, 4);
+        Seconds(0.25f);
+        Assert.Equal(118f / 120f, HealthBar.fillAmount, 4);
+        Assert.Equal("98", HUDManager.Instance.CastleHealthHUD.HealthPercentage.text);
     }
+
+    [Fact]
+    public void ABasicRangedEnemyStopsAtItsRangeAndThrowsAnArrowThatDamagesTheCastle()
+    {
+        Boot();
+        EnemyScene.Build();
+        var enemy = EnemyScene.Spawn(EnemyType.BasicRanged, EnemyScene.RightGateX + 6f);
+
+        Seconds(3f);
+        Assert.InRange(enemy.transform.position.x, EnemyScene.RightGateX + 3.8f, EnemyScene.RightGateX + 4.2f);
+        Assert.True(enemy.transform.localScale.x < 0f);
+        Seconds(2f);
+        var arrow = Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "PFAB_Arrow(Clone)");
+        Assert.Equal(-1f, arrow.transform.localScale.x);
+        Assert.Equal(119f / 120f, HealthBar.fillAmount, 4);
+        Assert.True(Object.FindObjectsOfType<CastleGate>().Single(g => g.IsRightGate).LightParticle.isPlaying);
+    }
+
+    [Fact]
+    public void AnAdvancedEnemyKilledSpawnsItsMinionsAndAddsThemToTheEnemyCount()
+    {
+        Boot();
+        EnemyScene.Build();
+        Frames(1);
+        var enemy = EnemyScene.Spawn(EnemyType.AdvancedMelee, EnemyScene.LeftGateX - 0.5f);
+        var count = LevelManager.Instance.numberOfEnemies;
+        Frames(2);
+
+        EnemyScene.Shoot(ItemId.DamageAmmo, EnemyScene.LeftGateX - 0.5f);
+        Assert.Equal(1, enemy.HitPoints);
+        EnemyScene.Shoot(ItemId.DamageAmmo, EnemyScene.LeftGateX - 0.5f);
+
+        Assert.Equal(2, Object.FindObjectsOfType<EnemyBasicMelee>().Length);
+        Assert.Equal(count + 2 - 1, LevelManager.Instance.numberOfEnemies);
+        Seconds(1.1f);
+        Assert.False(enemy);
+    }
+    #endregion
+
+    #region E3 Specialists
+    [Fact]
+    public void ABufferSpeedsTheEnemiesInItsAuraUntilAHitEndsIt()
+    {
+        Boot();
+        EnemyScene.Build();
+        Frames(1);
+        EnemyScene.Spawn(EnemyType.SpecialistBuffer, 10f);
+        var walk = EnemyScene.Spawn(EnemyType.BasicMelee, 8.7f).GetComponent<EnemyMovementWalk>();
+
+        Frames(2);
+        Assert.Equal(-1.5f, walk.MoveSpeed, 3);
+        EnemyScene.Shoot(ItemId.DamageAmmo, 10f);
+
+        Assert.Equal(-1f, walk.MoveSpeed, 3);
+        Assert.True(walk.EnemyBase.HitPoints > 0);
+    }
+
+    [Fact]
+    public void ADisablerDisablesAFreeCannonAfterItsCastTime()
+    {
+        Boot();
+        EnemyScene.Build();
+        var cannon = LevelScene.Cannon(0f, LevelScene.TargetArea(8f, 1), true);
+        EnemyScene.Spawn(EnemyType.SpecialistDisabler, EnemyScene.RightGateX + 8f);
+
+        Seconds(4f);
+        Assert.True(cannon.GetComponent<StationDisable>().IsBeingTargeted);
+        Assert.False(cannon.interactable.IsDisabled);
+        Seconds(2f);
+        Assert.True(cannon.interactable.IsDisabled);
+        Assert.Equal(2f, cannon.GetComponent<StationDisable>().CleanTime);
+        Assert.Equal(1, LevelStats.Instance.StationsDisabled);
+    }
+
+    [Fact]
+    public void ATransmuterTurnsABasicEnemyOfItsSideIntoAnAdvancedOne()
+    {
+        Boot();
+        EnemyScene.Build();
+        EnemyScene.Spawn(EnemyType.BasicMelee, EnemyScene.RightGateX + 1f);
+        EnemyScene.Spawn(EnemyType.SpecialistTransmuter, EnemyScene.RightGateX + 8f);
+
+        Seconds(6f);
+        Assert.Single(Object.FindObjectsOfType<EnemyBasicMelee>());
+        Seconds(1f);
+        Assert.Empty(Object.FindObjectsOfType<EnemyBasicMelee>());
+        Assert.Single(Object.FindObjectsOfType<EnemyAdvancedMelee>());
+        Assert.Equal(1, LevelStats.Instance.EnemiesTransmuted);
+    }
+    #endregion
+
+    #region E4 Stun and slow
+    [Fact]
+    public void AStunnedEnemyStopsForTheStunTimeAndASlowedOneWalksSlowerUntilItLeavesTheArea()
+    {
+        Boot();
+        EnemyScene.Build();
+        Frames(1);
+        var stunned = EnemyScene.Spawn(EnemyType.AdvancedMelee, 16f);
+        var patrol = EnemyScene.Spawn(EnemyType.SpecialistBuffer, 12f).GetComponent<EnemyMovementPatrol>();
+        Frames(2);
+        EnemyScene.Shoot(ItemId.SlowAmmo, 11f);
+        EnemyScene.Shoot(ItemId.StunAmmo, stunned.transform.position.x);
+        var x = stunned.transform.position.x;
+
+        Seconds(2.9f);
+        Assert.Equal(x, stunned.transform.position.x);
+        Assert.Equal(-0.4f, patrol.MoveSpeed, 3);
+        Seconds(0.3f);
+        Assert.True(stunned.transform.position.x < x);
+        Seconds(1.5f);
+        Assert.Equal(-0.8f, patrol.MoveSpeed, 3);
+        Assert.False(patrol.EnemyBase.IsSlowed);
+    }
+    #endregion
 }

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using DG.Tweening;
 using Rewired;
+using Steamworks;
+using UnityEngine.Analytics;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,8 @@ public abstract class GameTest : IDisposable
         AkSoundEngine.Posted.Clear();
         AkSoundEngine.LoadedBanks.Clear();
         AkSoundEngine.RtpcValues.Clear();
+        SteamUserStats.ResetAllStats(true);
+        AnalyticsEvent.Sent.Clear();
 
         if (!deleteFiles)
         {

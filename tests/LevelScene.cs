@@ -134,9 +134,10 @@ public static class LevelScene
 
     /// <summary>
     /// A cannon at x whose body (the station, a 2 x 2 trigger at y = 1) aims at the target with
-    /// velocity (5, 5); its muzzle is half a unit in front of the body.
+    /// velocity (5, 5); its muzzle is half a unit in front of the body. A disableable one has a
+    /// StationDisable with its bar.
     /// </summary>
-    public static Cannon Cannon(float x, TargetArea target)
+    public static Cannon Cannon(float x, TargetArea target, bool disableable = false)
     {
         var root = Inactive("Cannon", new Vector3(x, 1f));
         root.AddComponent<TrajectoryPredictor>();
@@ -163,6 +164,12 @@ public static class LevelScene
         cannonBase.TargetArea = target.gameObject;
         cannonBase.V0x = 5f;
         cannonBase.V0y = 5f;
+        if (disableable)
+        {
+            var disable = body.AddComponent<StationDisable>();
+            disable.DisableBarHolder = Child(body, "Disable Bar", Vector3.up);
+            disable.DisableBar = Child(disable.DisableBarHolder, "Fill", Vector3.zero).transform;
+        }
         root.SetActive(true);
         return cannon;
     }

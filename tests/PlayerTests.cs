@@ -88,7 +88,10 @@ public class PlayerTests : GameTest
         var player = Players[0];
         var stair = Stair(4f);
 
-        Tap(pad, "Jump");
+        pad.SetActionValue("Jump", 1f);
+        Frames(1);
+        Assert.Equal(GameManager.Instance.PlayerSettings.JumpHeight, player.Rigidbody.velocity.y);
+        pad.SetActionValue("Jump", 0f);
         Seconds(0.3f);
         Assert.True(player.transform.position.y > 2f);
         float rising = player.Rigidbody.velocity.y;
