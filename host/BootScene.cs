@@ -2,8 +2,9 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// What the boot scene holds: the GameManager with its assets, and the loading screen with its
-/// tips. Fields are set while the objects are inactive, as the scene would hold them before waking.
+/// What the boot scene holds: the GameManager with its assets and the ControlsManager, and the
+/// loading screen with its tips. Fields are set while the objects are inactive, as the scene
+/// would hold them before waking.
 /// </summary>
 public static class BootScene
 {
@@ -15,6 +16,7 @@ public static class BootScene
         var gameManager = gameManagerObject.AddComponent<GameManager>();
         gameManager.CharacterDatabase = Resources.Load<CharacterSettings>("Settings/Character Database");
         gameManager.PlayerSettings = Resources.Load<PlayerSettings>("Settings/Player Settings");
+        gameManagerObject.AddComponent<ControlsManager>();
         gameManagerObject.SetActive(true);
 
         var loadingObject = new GameObject("Load Manager");

@@ -22,7 +22,6 @@ public class ControllerTests : GameTest
     {
         var joysticks = Enumerable.Range(0, pads).Select(_ => ReInput.controllers.PlugJoystick("Xbox One Controller")).ToList();
         BootScene.Build();
-        GameManager.Instance.gameObject.AddComponent<ControlsManager>();
         new GameObject("EventSystem").AddComponent<EventSystem>().gameObject.AddComponent<RewiredStandaloneInputModule>();
         Frames(1);
         return joysticks;
