@@ -1,24 +1,9 @@
-// Stand-in for the Wwise Unity integration (AK.Wwise.Event): an event reference by name; AudioManagerBase imports the AK.Wwise namespace, this is its one type.
-using UnityEngine;
-
+// Stand-in for the Wwise Unity integration (AK.Wwise.Event): AudioManagerBase imports the AK.Wwise namespace, this is its one type; the game calls none of its members.
 namespace AK.Wwise
 {
-    /// <summary>An event chosen in the inspector, posted and stopped through AkSoundEngine.</summary>
+    /// <summary>An event chosen in the inspector; kept only so the namespace exists.</summary>
     [System.Serializable]
     public class Event
     {
-        public string Name;
-
-        public uint Id => AkSoundEngine.GetIDFromString(Name);
-
-        public uint Post(GameObject gameObject)
-        {
-            return AkSoundEngine.PostEvent(Name, gameObject);
-        }
-
-        public void Stop(GameObject gameObject, int transitionDuration = 0)
-        {
-            AkSoundEngine.ExecuteActionOnEvent(Id, AkActionOnEventType.AkActionOnEventType_Stop, gameObject, transitionDuration, AkCurveInterpolation.AkCurveInterpolation_Linear);
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component/Behaviour/MonoBehaviour): lifecycle state, messages, coroutines and Invoke.
-using System;
 using System.Collections;
 using System.Reflection;
 
@@ -24,25 +23,13 @@ namespace UnityEngine
             set => _gameObject.name = value;
         }
 
-        public string tag
-        {
-            get => _gameObject.tag;
-            set => _gameObject.tag = value;
-        }
-
         public bool CompareTag(string tag) => _gameObject.CompareTag(tag);
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            _gameObject.SendMessage(methodName, value, options);
-        }
         #endregion
 
         #region Lifecycle

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         internal List<Delegate> _listeners = new List<Delegate>();
 
         protected void Add(Delegate call) => Listeners.Add(call);
-        protected void Remove(Delegate call) => Listeners.Remove(call);
 
         public void RemoveAllListeners() => Listeners.Clear();
 
@@ -39,7 +38,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
 
         public void Invoke()
         {
@@ -54,7 +52,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -69,7 +66,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
 
         public void Invoke(T0 arg0, T1 arg1)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Mathf/Random/Color/Color32/Rect/Bounds/LayerMask): plain value types and helpers.
+// Stand-in for the Unity engine (UnityEngine.Mathf/Random/Color/Rect/LayerMask): plain value types and helpers.
 using System;
 using System.Collections.Generic;
 
@@ -11,7 +11,6 @@ namespace UnityEngine
         public const float Rad2Deg = 180f / (float)Math.PI;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
@@ -35,8 +34,6 @@ namespace UnityEngine
 
         /// <summary>Int in [min, max) (max exclusive), min when max &lt;= min.</summary>
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
-
-        public static void InitState(int seed) => _random = new System.Random(seed);
     }
 
     [Serializable]
@@ -68,41 +65,12 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
-
-        public static bool operator ==(Color a, Color b) => a.Equals(b);
-        public static bool operator !=(Color a, Color b) => !a.Equals(b);
-        public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
-        }
-
-        private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
         #endregion
 
         public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
         public override bool Equals(object obj) => obj is Color c && Equals(c);
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
-    }
-
-    [Serializable]
-    public struct Color32
-    {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
-
-        public Color32(byte r, byte g, byte b, byte a)
-        {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            this.a = a;
-        }
-
-        public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
     [Serializable]
@@ -124,23 +92,6 @@ namespace UnityEngine
         public override string ToString() => $"(x:{x:F2}, y:{y:F2}, width:{width:F2}, height:{height:F2})";
     }
 
-    [Serializable]
-    public struct Bounds
-    {
-        public Vector3 center;
-        public Vector3 size;
-
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 extents => size * 0.5f;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
-    }
-
     /// <summary>Bit mask of layers. Named layers: Unity's built-in ones and the two the game names (Item 8, GrabbedItem 9).</summary>
     [Serializable]
     public struct LayerMask
@@ -154,28 +105,8 @@ namespace UnityEngine
         [SerializeField]
         private int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
         /// <summary>Index of a named layer, -1 for an unknown name.</summary>
         public static int NameToLayer(string layerName) => _layers.TryGetValue(layerName, out int i) ? i : -1;
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int i = NameToLayer(n);
-                if (i >= 0)
-                {
-                    mask |= 1 << i;
-                }
-            }
-            return mask;
-        }
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };

@@ -28,8 +28,6 @@ namespace UnityEngine
         public void SetTrigger(string name) => Set(name, true);
 
         public bool GetBool(string name) => Get<bool>(name);
-        public float GetFloat(string name) => Get<float>(name);
-        public int GetInteger(string name) => Get<int>(name);
 
         private void Set(string name, object value)
         {

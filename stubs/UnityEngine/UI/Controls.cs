@@ -75,24 +75,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public ToggleGroup group
-        {
-            get { return _group; }
-            set
-            {
-                if (_group != null)
-                {
-                    _group.Unregister(this);
-                }
-
-                _group = value;
-                if (_group != null && IsActive())
-                {
-                    _group.Register(this);
-                }
-            }
-        }
-
         public ToggleEvent onValueChanged
         {
             get { return _onValueChanged; }
@@ -220,46 +202,10 @@ namespace UnityEngine.UI
 
         #region Properties
 
-        public float minValue
-        {
-            get { return _minValue; }
-            set
-            {
-                _minValue = value;
-                Set(_value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return _maxValue; }
-            set
-            {
-                _maxValue = value;
-                Set(_value);
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get { return _wholeNumbers; }
-            set
-            {
-                _wholeNumbers = value;
-                Set(_value);
-            }
-        }
-
         public float value
         {
             get { return _value; }
             set { Set(value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return _onValueChanged; }
-            set { _onValueChanged = value; }
         }
 
         #endregion

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color _color = Color.white;
-        [SerializeField] private Material _material;
 
         public RectTransform rectTransform
         {
@@ -18,12 +17,6 @@ namespace UnityEngine.UI
         {
             get { return _color; }
             set { _color = value; }
-        }
-
-        public virtual Material material
-        {
-            get { return _material; }
-            set { _material = value; }
         }
     }
 

@@ -7,45 +7,11 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] private int _left;
-        [SerializeField] private int _right;
         [SerializeField] private int _top;
         [SerializeField] private int _bottom;
 
         public RectOffset()
         {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            _left = left;
-            _right = right;
-            _top = top;
-            _bottom = bottom;
-        }
-
-        public int left
-        {
-            get { return _left; }
-            set { _left = value; }
-        }
-
-        public int right
-        {
-            get { return _right; }
-            set { _right = value; }
-        }
-
-        public int top
-        {
-            get { return _top; }
-            set { _top = value; }
-        }
-
-        public int bottom
-        {
-            get { return _bottom; }
-            set { _bottom = value; }
         }
 
         /// <summary>top + bottom.</summary>
@@ -71,13 +37,6 @@ namespace UnityEngine.UI
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] private float _spacing;
-
-        public float spacing
-        {
-            get { return _spacing; }
-            set { _spacing = value; }
-        }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
