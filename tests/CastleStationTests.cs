@@ -23,17 +23,9 @@ public class CastleStationTests : GameTest
         _player = LevelManager.Instance.PlayersBase[0];
     }
 
-    /// <summary>Walks up to the station at x (placed there) and presses the action.</summary>
-    private void Use(float x, string action = "Interact")
-    {
-        LevelScene.Stand(_player, x);
-        Frames(3);
-        Tap(_pad, action);
-    }
+    private void Use(float x, string action = "Interact") => Use(_player, _pad, x, action);
 
     private ItemId? Held => _player.PlayerInteractions.CurrentItem?.GetComponent<Item>().id;
-
-    private static bool Posted(string name) => AkSoundEngine.Posted.Any(e => e.EventName == name);
 
     /// <summary>A basic melee enemy at x walking right to a castle gate at x = 30.</summary>
     private static EnemyBasicMelee Enemy(float x)

@@ -78,15 +78,6 @@ public class CharacterSelectTests : GameTest
         return go;
     }
 
-    /// <summary>A press and release of an action on one half (map layout) of a controller.</summary>
-    private static void Press(Controller controller, string action, float value = 1f, int layout = -1)
-    {
-        controller.SetActionValue(action, value, layout);
-        Frames(1);
-        controller.SetActionValue(action, 0f, layout);
-        Frames(1);
-    }
-
     private static CharacterButton Button(CharacterSelect select, CharacterId id)
     {
         return select.CharacterGrid.AllCharacters.First(b => b.Character != null && b.Character.CharacterId == id);
@@ -114,7 +105,7 @@ public class CharacterSelectTests : GameTest
 
         foreach (var (controller, layout) in new[] { (keyboard, KeyboardLayout.SplitLeft), ((Controller)pad, -1), (keyboard, KeyboardLayout.SplitRight) })
         {
-            Press(controller, "UISubmit", 1f, layout);
+            Tap(controller, "UISubmit", 1f, layout);
             Seconds(0.2f);
         }
         Assert.Equal(new[] { 9999999, 0, 8 }, slots.Take(3).Select(s => s.Player.id));
@@ -123,23 +114,23 @@ public class CharacterSelectTests : GameTest
         foreach (var (action, value, id, name) in new[] { ("UIHorizontal", 1f, CharacterId.Cebolinha, "???"), ("UIHorizontal", 1f, CharacterId.Cascao, "???"),
             ("UIHorizontal", 1f, CharacterId.Magali, Name("keyMagali")), ("UIVertical", 1f, CharacterId.Nimbus, "???"), ("UIVertical", -1f, CharacterId.Magali, Name("keyMagali")) })
         {
-            Press(keyboard, action, value, KeyboardLayout.SplitLeft);
+            Tap(keyboard, action, value, KeyboardLayout.SplitLeft);
             Assert.Equal((id, name), (slots[0].Outline.CurrentCharacter.Character.CharacterId, slots[0].CharacterName.text));
         }
 
-        Press(keyboard, "UISubmit", 1f, KeyboardLayout.SplitLeft);
-        Press(keyboard, "UISubmit", 1f, KeyboardLayout.SplitRight);
+        Tap(keyboard, "UISubmit", 1f, KeyboardLayout.SplitLeft);
+        Tap(keyboard, "UISubmit", 1f, KeyboardLayout.SplitRight);
         Assert.True(slots[0].IsReady && slots[2].IsReady);
-        Press(keyboard, "UICancel", 1f, KeyboardLayout.SplitRight);
-        Press(pad, "UISubmit");
-        Press(keyboard, "UISubmit", 1f, KeyboardLayout.SplitRight);
+        Tap(keyboard, "UICancel", 1f, KeyboardLayout.SplitRight);
+        Tap(pad, "UISubmit");
+        Tap(keyboard, "UISubmit", 1f, KeyboardLayout.SplitRight);
         Assert.Equal((true, false), (slots[1].IsReady, slots[2].IsReady));
         Assert.False(select.ReadyPanel.gameObject.activeSelf);
 
-        Press(keyboard, "UICancel", 1f, KeyboardLayout.SplitRight);
+        Tap(keyboard, "UICancel", 1f, KeyboardLayout.SplitRight);
         Assert.False(slots[2].IsAssigned);
         Assert.True(select.ReadyPanel.gameObject.activeSelf);
-        Press(pad, "UISubmit");
+        Tap(pad, "UISubmit");
         Seconds(2f);
 
         var players = GameManager.Instance.PlayersInfo;
@@ -157,9 +148,9 @@ public class CharacterSelectTests : GameTest
         var keyboard = ReInput.controllers.Keyboard;
         var select = OpenCharacterSelect();
         var bidu = Button(select, CharacterId.Bidu);
-        Press(keyboard, "UISubmit");
+        Tap(keyboard, "UISubmit");
         Seconds(0.2f);
-        Press(keyboard, "UIHorizontal", -1f);
+        Tap(keyboard, "UIHorizontal", -1f);
         Assert.Same(bidu, select.PlayerSlots[0].Outline.CurrentCharacter);
 
         keyboard.SetActionValue("UISubmit", 1f);
@@ -171,8 +162,8 @@ public class CharacterSelectTests : GameTest
         data.easyData[0].levels[0].quests[0].isComplete = true;
         data.easyData[0].levels[1].quests[0].isComplete = true;
         DataManager.Instance.SaveGame();
-        Press(keyboard, "UIHorizontal", 1f);
-        Press(keyboard, "UIHorizontal", -1f);
+        Tap(keyboard, "UIHorizontal", 1f);
+        Tap(keyboard, "UIHorizontal", -1f);
         Assert.True(select.UnlockCharacterPanel.activeSelf);
         keyboard.SetActionValue("UISubmit", 1f);
         Seconds(1f);

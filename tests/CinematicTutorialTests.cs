@@ -48,13 +48,7 @@ public class CinematicTutorialTests : GameTest
         return tutorial;
     }
 
-    /// <summary>Walks the playing character up to the station at x and presses Interact.</summary>
-    private static void Use(Joystick pad, float x)
-    {
-        LevelScene.Stand(LevelManager.Instance.PlayersBase[0], x);
-        Frames(3);
-        Tap(pad, "Interact");
-    }
+    private static void Use(Joystick pad, float x) => Use(LevelManager.Instance.PlayersBase[0], pad, x);
 
     private static ItemId? Held => LevelManager.Instance.PlayersBase[0].PlayerInteractions.CurrentItem?.GetComponent<Item>().id;
     #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using DG.Tweening;
 using Rewired;
 using Steamworks;
@@ -81,13 +82,37 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// A press and release of an action on a controller, one frame each.
+    /// Boots and lets the Prefs object start (its first-run defaults), as a scene holding it would.
     /// </summary>
-    protected static void Tap(Controller controller, string action, float value = 1f)
+    protected static void BootWithPrefs()
     {
-        controller.SetActionValue(action, value);
-        Frames(1);
-        controller.SetActionValue(action, 0f);
+        Boot();
+        _ = Prefs.Instance;
         Frames(1);
     }
+
+    /// <summary>
+    /// A press and release of an action on a controller (or on one half, a map layout, of it), one
+    /// frame each.
+    /// </summary>
+    protected static void Tap(Controller controller, string action, float value = 1f, int layoutId = -1)
+    {
+        controller.SetActionValue(action, value, layoutId);
+        Frames(1);
+        controller.SetActionValue(action, 0f, layoutId);
+        Frames(1);
+    }
+
+    /// <summary>
+    /// Puts the player on the ground at the station at x, lets its contacts follow and presses the
+    /// action.
+    /// </summary>
+    protected static void Use(PlayerBase player, Controller pad, float x, string action = "Interact")
+    {
+        LevelScene.Stand(player, x);
+        Frames(3);
+        Tap(pad, action);
+    }
+
+    protected static bool Posted(string eventName) => AkSoundEngine.Posted.Any(e => e.EventName == eventName);
 }

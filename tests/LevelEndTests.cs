@@ -11,14 +11,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class LevelEndTests : GameTest
 {
-    private static bool Posted(string name) => AkSoundEngine.Posted.Any(e => e.EventName == name);
-
-    private static void Use(int player, float x, string action)
-    {
-        LevelScene.Stand(LevelManager.Instance.PlayersBase[player], x);
-        Frames(3);
-        Tap(EnemyScene.Pads[player], action);
-    }
+    private static void Use(int player, float x, string action) => Use(LevelManager.Instance.PlayersBase[player], EnemyScene.Pads[player], x, action);
 
     #region E5 Victory and defeat
     [Fact]

@@ -81,16 +81,6 @@ public class LevelSelectTests : GameTest
     }
 
     /// <summary>
-    /// Boots and lets the prefs seed their first-run defaults, as they are by the time the menu shows.
-    /// </summary>
-    private static void BootGame()
-    {
-        Boot();
-        _ = Prefs.Instance;
-        Frames(1);
-    }
-
-    /// <summary>
     /// After the boot, builds the main menu's canvas: a difficulty panel whose button (scene wiring:
     /// ChangeDifficulty, then NextPanel) opens the level select (arc buttons, five level buttons, quest
     /// lines, texts), a character-select panel after it, the PanelManager with the arc backgrounds and
@@ -166,7 +156,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void OpeningSelectsTheLastArcAndFillsItsTilesFromTheSaveOfTheDifficulty()
     {
-        BootGame();
+        BootWithPrefs();
         Prefs.Instance.LastSelectedArc = ArcId.Arc2;
         var levels = Levels(ArcId.Arc2, Difficulty.Normal);
         levels[0].isComplete = levels[1].isUnlocked = true;
@@ -188,7 +178,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void MovingBetweenArcsRefillsTheTilesAndChangesTheBackground()
     {
-        BootGame();
+        BootWithPrefs();
         Levels(ArcId.Arc3)[2].isUnlocked = true;
         var backgrounds = OpenLevelSelect();
 
@@ -208,7 +198,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void SubmitConfirmsTheArcStoresItAndSelectsTheLastPlayedLevel()
     {
-        BootGame();
+        BootWithPrefs();
         Levels(ArcId.Arc2)[3].isUnlocked = true;
         Prefs.Instance.LastSelectedLevel = 3;
         OpenLevelSelect();
@@ -226,7 +216,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void DownConfirmsTheArcOnTheFirstUnlockedLevelWhenTheLastPlayedIsLocked()
     {
-        BootGame();
+        BootWithPrefs();
         Prefs.Instance.LastSelectedLevel = 3;
         OpenLevelSelect();
 
@@ -239,7 +229,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void MovingBetweenLevelsShowsTheNameAndTheThreeQuestsAndSkipsLockedLevels()
     {
-        BootGame();
+        BootWithPrefs();
         var level = Levels(ArcId.Arc1)[2];
         level.isUnlocked = true;
         level.quests[1].isComplete = true;
@@ -260,7 +250,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void SubmitOnALevelSetsItInTheGameManagerAndOpensTheNextPanel()
     {
-        BootGame();
+        BootWithPrefs();
         Prefs.Instance.LastSelectedArc = ArcId.Arc2;
         Prefs.Instance.LastSelectedLevel = 1;
         Levels(ArcId.Arc2)[1].isUnlocked = true;
@@ -281,7 +271,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void UpOrCancelGoesBackToTheArcsAndCancelThereToThePreviousPanel()
     {
-        BootGame();
+        BootWithPrefs();
         OpenLevelSelect();
         Tap(Keyboard, "UISubmit");
 

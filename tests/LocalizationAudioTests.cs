@@ -11,14 +11,6 @@ using Xunit;
 public class LocalizationAudioTests : GameTest
 {
     #region Scene
-    /// <summary>Boots with the Prefs object started, as a scene holding it would.</summary>
-    private static void BootWithPrefs()
-    {
-        Boot();
-        Assert.NotNull(Prefs.Instance);
-        Frames(1);
-    }
-
     private static TextMeshProUGUI LocalizedLabel(string key, bool active = true)
     {
         var go = new GameObject(key);
