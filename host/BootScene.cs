@@ -2,9 +2,10 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// What the boot scene holds: the GameManager with its assets and the ControlsManager, and the
-/// loading screen with its tips. Fields are set while the objects are inactive, as the scene
-/// would hold them before waking.
+/// What the boot scene holds: the GameManager with its assets and the ControlsManager, the
+/// loading screen with its tips, and the CheatManager (cheats off, as the class ships it) with the
+/// Cheat Settings, whose codes call the cheat-actions prefab. Fields are set while the objects are
+/// inactive, as the scene would hold them before waking.
 /// </summary>
 public static class BootScene
 {
@@ -32,6 +33,17 @@ public static class BootScene
             loadingManager.Tips[i] = $"keyTip{i + 1:00}";
         }
         loadingObject.SetActive(true);
+
+        var cheatActions = new GameObject("PFAB_CheatActions");
+        cheatActions.SetActive(false);
+        cheatActions.AddComponent<CheatActionsMainMenu>();
+        cheatActions.AddComponent<CheatActionsGameplay>();
+        Resources.AddAsset("Prefabs/PFAB_CheatActions", cheatActions);
+
+        var cheatObject = new GameObject("Cheat Manager");
+        cheatObject.SetActive(false);
+        cheatObject.AddComponent<CheatManager>().CheatSettingsFile = Resources.Load<CheatCodeSettings>("Settings/Cheat Settings");
+        cheatObject.SetActive(true);
     }
     #endregion
 }

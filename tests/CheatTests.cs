@@ -1,9 +1,5 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Rewired;
 using UnityEngine;
-using UnityEngine.Events;
 using Xunit;
 
 /// <summary>
@@ -13,32 +9,14 @@ public class CheatTests : GameTest
 {
     #region Scene
     /// <summary>
-    /// The cheat manager as the boot scene holds it, with the Cheat Settings asset.
+    /// Boots with the boot scene's cheat manager ticked on (as in its inspector), then loads the scene.
     /// </summary>
-    private static CheatCodeSettings BuildCheatManager()
+    private static void BootWithCheatsAndLoad(string scene)
     {
-        var managerObject = new GameObject("Cheat Manager");
-        managerObject.SetActive(false);
-        var manager = managerObject.AddComponent<CheatManager>();
-        manager.CheatsActivated = true;
-        manager.CheatSettingsFile = Resources.Load<CheatCodeSettings>("Settings/Cheat Settings");
-        managerObject.SetActive(true);
-        return manager.CheatSettingsFile;
-    }
-
-    /// <summary>
-    /// Loads the scene and builds its cheat actions object, each code's OnCheatActivated calling the
-    /// action the code is named after (the scene's wiring).
-    /// </summary>
-    private static void LoadSceneWithActions<T>(string scene, List<CheatCode> codes) where T : MonoBehaviour
-    {
+        Boot();
+        CheatManager.Instance.CheatsActivated = true;
         LoadingManager.Instance.LoadScene(scene);
         Seconds(2f);
-        var actions = new GameObject("Cheat Actions").AddComponent<T>();
-        foreach (var code in codes)
-        {
-            code.OnCheatActivated.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), actions, code.Name));
-        }
     }
 
     private static LevelData[] SavedLevels(ArcId arc, Difficulty difficulty)
@@ -63,9 +41,7 @@ public class CheatTests : GameTest
     [Fact]
     public void InTheMainMenuAnFKeyOnTheSystemPlayerUnlocksAndSavesEveryLevel()
     {
-        Boot();
-        var settings = BuildCheatManager();
-        LoadSceneWithActions<CheatActionsMainMenu>(SceneHelper.MainMenu, settings.MainMenuCheatCodes);
+        BootWithCheatsAndLoad(SceneHelper.MainMenu);
 
         Tap(ReInput.controllers.Keyboard, "F1");
 
@@ -79,12 +55,10 @@ public class CheatTests : GameTest
     [Fact]
     public void InALevelThePadComboOfPlayerZeroRunsTheGameplayCheatNotTheMenuOne()
     {
-        Boot();
         Prefs.Instance.TutorialPlayed = true;
         Prefs.Instance.LevelSelectTutorialPlayed = true;
+        BootWithCheatsAndLoad("SCN_L01_I00");
         GameManager.Instance.SetLevel("SCN_L01_I00", ArcId.Arc1, 0, 1);
-        var settings = BuildCheatManager();
-        LoadSceneWithActions<CheatActionsGameplay>("SCN_L01_I00", settings.GameplayCheatCodes);
 
         PadCombo();
 
@@ -97,9 +71,8 @@ public class CheatTests : GameTest
     public void WhileCheatsAreOffNoCodeRuns()
     {
         Boot();
-        var settings = BuildCheatManager();
-        LoadSceneWithActions<CheatActionsMainMenu>(SceneHelper.MainMenu, settings.MainMenuCheatCodes);
-        UnityEngine.Object.FindObjectOfType<CheatManager>().CheatsActivated = false;
+        LoadingManager.Instance.LoadScene(SceneHelper.MainMenu);
+        Seconds(2f);
 
         Tap(ReInput.controllers.Keyboard, "F1");
         PadCombo();

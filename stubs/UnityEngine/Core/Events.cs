@@ -1,6 +1,7 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvents holding runtime listeners.
+// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvents holding runtime listeners and the persistent calls an asset stores.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -34,13 +35,41 @@ namespace UnityEngine.Events
         }
     }
 
+    /// <summary>A call stored in an asset: a method with no argument, found by name on the target.</summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] private Object m_Target;
+        [SerializeField] private string m_TargetAssemblyTypeName;
+        [SerializeField] private string m_MethodName;
+
+        /// <summary>A GameObject target (a prefab asset) stands for its component of the named type.</summary>
+        internal void Invoke()
+        {
+            Type type = Type.GetType(m_TargetAssemblyTypeName ?? "");
+            Object target = m_Target is GameObject go && type != null ? go.GetComponent(type) : m_Target;
+            MethodInfo method = target == null ? null : target.GetType().GetMethod(m_MethodName, Type.EmptyTypes);
+            method?.Invoke(target, null);
+        }
+    }
+
+    [Serializable]
+    internal class PersistentCallGroup
+    {
+        [SerializeField] internal List<PersistentCall> m_Calls = new List<PersistentCall>();
+    }
+
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
+        [SerializeField] private PersistentCallGroup m_PersistentCalls;
+
         public void AddListener(UnityAction call) => Add(call);
 
+        /// <summary>The persistent calls first, then the runtime listeners.</summary>
         public void Invoke()
         {
+            m_PersistentCalls?.m_Calls?.ForEach(c => c.Invoke());
             foreach (Delegate d in Calls)
             {
                 ((UnityAction)d)();
