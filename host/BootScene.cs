@@ -2,7 +2,8 @@ using TMPro;
 using UnityEngine;
 
 /// <summary>
-/// What the boot scene holds: the GameManager with its assets and the ControlsManager, the
+/// What the boot scene holds: the Prefs object (its Start seeds the first-run defaults on the first
+/// frame), the GameManager with its assets and the ControlsManager, the
 /// loading screen with its tips, and the CheatManager (cheats off, as the class ships it) with the
 /// Cheat Settings, whose codes call the cheat-actions prefab. Fields are set while the objects are
 /// inactive, as the scene would hold them before waking.
@@ -12,6 +13,8 @@ public static class BootScene
     #region Build
     public static void Build()
     {
+        new GameObject("Prefs").AddComponent<Prefs>();
+
         var gameManagerObject = new GameObject("Game Manager");
         gameManagerObject.SetActive(false);
         var gameManager = gameManagerObject.AddComponent<GameManager>();

@@ -162,7 +162,7 @@ public class BootTests : GameTest
         Boot();
 
         LoadingManager.Instance.LoadScene(SceneHelper.MainMenu);
-        Assert.StartsWith("Tip", LoadingManager.Instance.TipsText.text);
+        Assert.Matches(@"^Tip \d\d$", LoadingManager.Instance.TipsText.text);
         Assert.True(GameManager.Instance.AllPlayersInputBlock);
         Seconds(1.1f);
         Assert.Equal(SceneHelper.MainMenu, SceneManager.GetActiveScene().name);

@@ -82,16 +82,6 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Boots and lets the Prefs object start (its first-run defaults), as a scene holding it would.
-    /// </summary>
-    protected static void BootWithPrefs()
-    {
-        Boot();
-        _ = Prefs.Instance;
-        Frames(1);
-    }
-
-    /// <summary>
     /// A press and release of an action on a controller (or on one half, a map layout, of it), one
     /// frame each.
     /// </summary>

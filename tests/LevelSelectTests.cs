@@ -156,7 +156,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void OpeningSelectsTheLastArcAndFillsItsTilesFromTheSaveOfTheDifficulty()
     {
-        BootWithPrefs();
+        Boot();
         Prefs.Instance.LastSelectedArc = ArcId.Arc2;
         var levels = Levels(ArcId.Arc2, Difficulty.Normal);
         levels[0].isComplete = levels[1].isUnlocked = true;
@@ -178,7 +178,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void MovingBetweenArcsRefillsTheTilesAndChangesTheBackground()
     {
-        BootWithPrefs();
+        Boot();
         Levels(ArcId.Arc3)[2].isUnlocked = true;
         var backgrounds = OpenLevelSelect();
 
@@ -198,7 +198,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void SubmitConfirmsTheArcStoresItAndSelectsTheLastPlayedLevel()
     {
-        BootWithPrefs();
+        Boot();
         Levels(ArcId.Arc2)[3].isUnlocked = true;
         Prefs.Instance.LastSelectedLevel = 3;
         OpenLevelSelect();
@@ -216,7 +216,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void DownConfirmsTheArcOnTheFirstUnlockedLevelWhenTheLastPlayedIsLocked()
     {
-        BootWithPrefs();
+        Boot();
         Prefs.Instance.LastSelectedLevel = 3;
         OpenLevelSelect();
 
@@ -229,7 +229,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void MovingBetweenLevelsShowsTheNameAndTheThreeQuestsAndSkipsLockedLevels()
     {
-        BootWithPrefs();
+        Boot();
         var level = Levels(ArcId.Arc1)[2];
         level.isUnlocked = true;
         level.quests[1].isComplete = true;
@@ -250,7 +250,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void SubmitOnALevelSetsItInTheGameManagerAndOpensTheNextPanel()
     {
-        BootWithPrefs();
+        Boot();
         Prefs.Instance.LastSelectedArc = ArcId.Arc2;
         Prefs.Instance.LastSelectedLevel = 1;
         Levels(ArcId.Arc2)[1].isUnlocked = true;
@@ -271,7 +271,7 @@ public class LevelSelectTests : GameTest
     [Fact]
     public void UpOrCancelGoesBackToTheArcsAndCancelThereToThePreviousPanel()
     {
-        BootWithPrefs();
+        Boot();
         OpenLevelSelect();
         Tap(Keyboard, "UISubmit");
 

@@ -41,7 +41,7 @@ public class LocalizationAudioTests : GameTest
     {
         Resources.AddAsset("localization", new TextAsset(
             "{\"values\": [{\"key\": \"keyPlay\", \"english\": \"Play\", \"spanish\": \"Jugar\", \"portuguese\": \"\"}]}"));
-        BootWithPrefs();
+        Boot();
         var localization = LocalizationManager.Instance;
         var shown = LocalizedLabel("keyPlay");
         var hidden = LocalizedLabel("keyPlay", false);
@@ -61,7 +61,7 @@ public class LocalizationAudioTests : GameTest
     [Fact]
     public void TheCebolaCodeOnPlayerZeroTurnsOnCebolaModeOnlyWhenEachPressIsRightAndInTime()
     {
-        BootWithPrefs();
+        Boot();
         var label = LocalizedLabel("keyConfirm");
         var logoObject = new GameObject("Logo");
         logoObject.SetActive(false);
@@ -91,7 +91,7 @@ public class LocalizationAudioTests : GameTest
     [Fact]
     public void TheBanksLoadAndOnlyASceneOutsideTheMenuRestartsTheMusic()
     {
-        BootWithPrefs();
+        Boot();
         Assert.Equal(new[] { "Init", "Main_Game" }, AkSoundEngine.LoadedBanks);
 
         LoadingManager.Instance.LoadScene(SceneHelper.MainMenu);
@@ -108,7 +108,7 @@ public class LocalizationAudioTests : GameTest
     [Fact]
     public void VictoryAndDefeatPlayTheirMusicUnlessItIsMutedAndTheNextSceneStartsTheMusic()
     {
-        BootWithPrefs();
+        Boot();
         var audio = AudioManager.Instance;
 
         audio.EndLevelVictory();
@@ -128,7 +128,7 @@ public class LocalizationAudioTests : GameTest
     [Fact]
     public void StopEventStopsWhatPlayEventStartedOnTheSameObject()
     {
-        BootWithPrefs();
+        Boot();
         var audio = AudioManager.Instance;
         var cannon = new GameObject("Cannon");
 

@@ -92,7 +92,7 @@ public class MenuTests : GameTest
     }
 
     /// <summary>
-    /// Builds the main-menu scene after the boot (the Prefs object started, so its first-run defaults
+    /// Builds the main-menu scene after the boot (its Prefs object started, so its first-run defaults
     /// are in): the EventSystem with the Rewired module, then the canvas with the PanelManager, its
     /// labels and overlay, and the panels with their controls, wired as the scene wires them; runs
     /// two frames.
@@ -100,8 +100,6 @@ public class MenuTests : GameTest
     private static Menu OpenMenu(bool firstPlay = false)
     {
         GameManager.Instance.FirstPlay = firstPlay;
-        Assert.NotNull(Prefs.Instance);
-        Frames(1);
         var systemObject = new GameObject("EventSystem");
         systemObject.SetActive(false);
         var eventSystem = systemObject.AddComponent<EventSystem>();
