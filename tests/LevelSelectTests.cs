@@ -84,9 +84,9 @@ public class LevelSelectTests : GameTest
     /// After the boot, builds the main menu's canvas: a difficulty panel whose button (scene wiring:
     /// ChangeDifficulty, then NextPanel) opens the level select (arc buttons, five level buttons, quest
     /// lines, texts), a character-select panel after it, the PanelManager with the arc backgrounds and
-    /// the event system; then presses the button.
+    /// the event system with the button as its first selected; runs two frames.
     /// </summary>
-    private static List<SpriteRenderer> OpenLevelSelect(Difficulty difficulty = Difficulty.Easy)
+    private static List<SpriteRenderer> BuildMenu(Difficulty difficulty = Difficulty.Easy)
     {
         Prefs.Instance.IntroCinematicPlayed = true;
         Prefs.Instance.TutorialPlayed = true;
@@ -94,7 +94,7 @@ public class LevelSelectTests : GameTest
         GameManager.Instance.FirstPlay = false;
 
         var events = new GameObject("EventSystem");
-        events.AddComponent<EventSystem>();
+        var eventSystem = events.AddComponent<EventSystem>();
         events.AddComponent<RewiredStandaloneInputModule>();
         var canvas = Ui<Canvas>("Main Menu Canvas", null).transform;
 
@@ -105,6 +105,7 @@ public class LevelSelectTests : GameTest
         var button = Ui<Button>("Button " + difficulty, difficultyPanel.transform);
         button.onClick.AddListener(() => PanelManager.Instance.ChangeDifficulty((int)difficulty));
         button.onClick.AddListener(() => PanelManager.Instance.NextPanel(levelPanel));
+        eventSystem.firstSelectedGameObject = button.gameObject;
 
         var select = levelPanel.gameObject.AddComponent<LevelSelect>();
         select.LevelSettings = Resources.Load<LevelSettings>("Settings/Level Settings");
@@ -139,8 +140,15 @@ public class LevelSelectTests : GameTest
         manager.ArcImages = new List<Image>();
         managerObject.SetActive(true);
         Frames(2);
+        return backgrounds;
+    }
 
-        EventSystem.current.SetSelectedGameObject(button.gameObject);
+    /// <summary>
+    /// Builds the main menu and presses the difficulty button.
+    /// </summary>
+    private static List<SpriteRenderer> OpenLevelSelect(Difficulty difficulty = Difficulty.Easy)
+    {
+        var backgrounds = BuildMenu(difficulty);
         Tap(Keyboard, "UISubmit");
         Seconds(0.6f);
         return backgrounds;
@@ -248,12 +256,12 @@ public class LevelSelectTests : GameTest
     }
 
     [Fact]
-    public void SubmitOnALevelSetsItInTheGameManagerAndOpensTheNextPanel()
+    public void SubmitOnALevelSetsItInTheGameManagerOpensTheNextPanelAndTheReturnHighlightsIt()
     {
         Boot();
         Prefs.Instance.LastSelectedArc = ArcId.Arc2;
         Prefs.Instance.LastSelectedLevel = 1;
-        Levels(ArcId.Arc2)[1].isUnlocked = true;
+        Levels(ArcId.Arc2)[1].isUnlocked = Levels(ArcId.Arc2)[2].isUnlocked = true;
         OpenLevelSelect();
         var levelPanel = PanelManager.Instance.LevelSelectPanel;
 
@@ -266,6 +274,13 @@ public class LevelSelectTests : GameTest
         Assert.True(PanelManager.Instance.CharacterSelectPanel.gameObject.activeSelf);
         Assert.False(levelPanel.gameObject.activeSelf);
         Assert.True(Select.HighlightLevelOnEnable);
+
+        game.LoadLevelSelect();
+        Seconds(2f);
+        BuildMenu();
+        Assert.Same(Select.Levels[1].gameObject, Selected);
+        Tap(Keyboard, "UIHorizontal");
+        Assert.Same(Select.Levels[2].gameObject, Selected);
     }
 
     [Fact]

@@ -65,7 +65,7 @@ namespace UnityEngine.EventSystems
             get { return _currentSelected; }
         }
 
-        /// <summary>Selected when the event system starts.</summary>
+        /// <summary>Selected when the event system starts with nothing selected.</summary>
         public GameObject firstSelectedGameObject
         {
             get { return _firstSelected; }
@@ -154,10 +154,11 @@ namespace UnityEngine.EventSystems
             base.OnDisable();
         }
 
+        /// <summary>Selects the first-selected object only when nothing is selected yet, as the input module does when it activates.</summary>
         protected override void Start()
         {
             base.Start();
-            if (_firstSelected != null)
+            if (_firstSelected != null && _currentSelected == null)
             {
                 SetSelectedGameObject(_firstSelected);
             }
