@@ -91,7 +91,7 @@ public class ControllerTests : GameTest
 
     #region C2 Split layouts
     [Fact]
-    public void TheSplitScreenStoresLayoutsLeavingItSharesThemAndReopeningReverts()
+    public void TheSplitScreenStoresLayoutsLeavingItSharesThemReopeningRevertsAndANewPadReadsOnItsDefaultLayout()
     {
         var pads = BootWithPads(2);
         var keyboard = ReInput.controllers.Keyboard;
@@ -134,6 +134,12 @@ public class ControllerTests : GameTest
         Assert.Equal((true, false), (system.GetButton("UISubmit"), PlayerOf(8).GetButton("UISubmit")));
         Assert.Equal(((true, true), (false, false)), (Maps(system, ControllerType.Keyboard, 0), Maps(system, ControllerType.Keyboard, Layout.Keyboard.SplitLeft)));
         Assert.Equal(LayoutType.Split, slot.CurrentLayout.LayoutType);
+
+        var fresh = ReInput.controllers.PlugJoystick("Xbox One Controller");
+        Assert.Equal(new[] { fresh }, partner.controllers.Joysticks);
+        fresh.SetActionValue("UISubmit", 1f, 0);
+        Frames(1);
+        Assert.True(partner.GetButton("UISubmit"));
     }
     #endregion
 }

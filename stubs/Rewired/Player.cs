@@ -134,6 +134,7 @@ namespace Rewired
                 if (!Held.Contains(controller))
                 {
                     Held.Add(controller);
+                    maps.LoadDefaults(controller.type);
                 }
             }
 
@@ -166,9 +167,9 @@ namespace Rewired
 
             /// <summary>
             /// Enabled state of the player's controller maps per controller type, map category and layout
-            /// (RewiredConsts.Category / RewiredConsts.Layout). At start every layout-0 map is enabled, the
-            /// others disabled. Kept per controller type, not per controller, and whether or not the player
-            /// holds a controller of that type.
+            /// (RewiredConsts.Category / RewiredConsts.Layout). At start, and for a type whenever the player is
+            /// given a controller of it that it did not hold, every layout-0 map is enabled, the others disabled.
+            /// Kept per controller type, not per controller.
             /// </summary>
             public sealed class MapHelper
             {
@@ -177,6 +178,15 @@ namespace Rewired
                 internal MapHelper()
                 {
                     _enabled = ReInput.DefaultMaps.ToDictionary(k => k, k => k.layoutId == 0);
+                }
+
+                /// <summary>The player's default maps for a controller of the type: layout 0 of each category on.</summary>
+                internal void LoadDefaults(ControllerType controllerType)
+                {
+                    foreach (var key in ReInput.DefaultMaps.Where(k => k.type == controllerType))
+                    {
+                        _enabled[key] = key.layoutId == 0;
+                    }
                 }
 
                 public void SetMapsEnabled(bool state, ControllerType controllerType, int categoryId, int layoutId)
