@@ -3,10 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// What the boot scene holds: the Prefs object (its Start seeds the first-run defaults on the first
-/// frame), the GameManager with its assets and the ControlsManager, the
-/// loading screen with its tips, and the CheatManager (cheats off, as the class ships it) with the
-/// Cheat Settings, whose codes call the cheat-actions prefab. Fields are set while the objects are
-/// inactive, as the scene would hold them before waking.
+/// frame), the GameManager with its assets and the ControlsManager, the loading screen with its tips,
+/// and the CheatManager (cheats off, as the class ships it) with the Cheat Settings, whose codes call
+/// the cheat-actions prefab. Fields are set while the objects are inactive, as the scene would hold
+/// them before waking.
 /// </summary>
 public static class BootScene
 {
