@@ -56,12 +56,20 @@ public class CharacterGrid : MonoBehaviour
                         blankSpace.IsNavigable = false;
                         blankSpace.name = "Blank Space";
                         blankSpace.SetBlankCharacter(row, column);
-                        // The blanks stay null in the array, so the navigation counts below treat
-                        // them as empty cells.
+                        // The blanks stay null in the array, so navigation treats them as empty
+                        // cells.
                         CharactersArray[row, column] = null;
                         AllCharacters.Add(blankSpace);
                         charCount++;
                         column++;
+
+                        // A blank filling the last column moves the rest to the next row, as the
+                        // grid layout does.
+                        if (column >= Columns)
+                        {
+                            column = 0;
+                            row++;
+                        }
                     }
                 }
 
@@ -83,7 +91,7 @@ public class CharacterGrid : MonoBehaviour
                 // Create the Character element
                 var obj = Instantiate(CharacterElementPrefab, rectTr, false);
                 var charButton = obj.GetComponent<CharacterButton>();
-                charButton.SetCharacter(character.CharacterId, character.Name, character.Key, !isUnlocked, character.CharacterAnimator, character.CharacterHUDAnimator, character.CharacterPortrait, character.CharacterPortrait, row, column);
+                charButton.SetCharacter(character.CharacterId, character.Name, character.Key, !isUnlocked, character.CharacterAnimator, character.CharacterHUDAnimator, character.CharacterPortrait, character.CharacterPortraitSelected, row, column);
                 obj.name = charButton.Character.Name;
 
                 if (!character.IsUnlocked)
@@ -150,9 +158,15 @@ public class CharacterGrid : MonoBehaviour
             {
                 nullColumnsCounter++;
             }
+            else
+            {
+                nullColumnsCounter = 0;
+            }
         }
 
-        // Counts the empty cells in a row plus one; for example, one empty cell returns 2.
+        // Counts the empty cells after the row's last character plus one; for example, one
+        // trailing empty cell returns 2. Empty cells before a character, such as the blanks
+        // before Fennotro, are not counted.
         return nullColumnsCounter + 1;
     }
 

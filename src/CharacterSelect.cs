@@ -27,6 +27,7 @@ public class CharacterSelect : MonoBehaviour
         public Color Player4Color;
         public GameObject UnlockParticles;
         private Player _keyboardPlayer2;
+        private Tween _readyPanelFadeOut;
 
         public static CharacterSelect Instance { get; set; }
         public CharacterGrid CharacterGrid { get; set; }
@@ -257,7 +258,7 @@ public class CharacterSelect : MonoBehaviour
                 if (ReadyPanel.gameObject.activeSelf)
                 {
                     // Deactivation waits for the fade to finish so the panel disappears smoothly.
-                    ReadyPanel.GetComponent<CanvasGroup>().DOFade(0, .35f)
+                    _readyPanelFadeOut = ReadyPanel.GetComponent<CanvasGroup>().DOFade(0, .35f)
                         .SetEase(Ease.OutQuart)
                         .OnComplete(() => { ReadyPanel.gameObject.SetActive(false); });
                     EventSystem.current.SetSelectedGameObject(null);
@@ -266,6 +267,8 @@ public class CharacterSelect : MonoBehaviour
                 yield break;
             }
             
+            // A fade-out still running would hide the panel again when it completes.
+            _readyPanelFadeOut?.Kill();
             ReadyPanel.gameObject.SetActive(true);
             ReadyPanel.GetComponent<CanvasGroup>().DOFade(1, .35f)
                 .SetEase(Ease.OutQuart);

@@ -146,7 +146,10 @@ public class ControlsManager : MonoBehaviour
         
         if(selectedJoystick == null)
         {
-            SplitPlayerControls.Add(new SplitInfo(info.LayoutType, joystickId, playerId, false));
+            if (info.LayoutType != LayoutType.None)
+            {
+                SplitPlayerControls.Add(new SplitInfo(info.LayoutType, joystickId, playerId, false));
+            }
             return;
         }
 
@@ -219,9 +222,11 @@ public class ControlsManager : MonoBehaviour
 
                 if (selectedPlayer != null)
                 {
-                    // The partner is the first player below id 8 without a joystick. Without one
-                    // the loop stops, which also skips any later splits.
-                    Player otherPlayer = ReInput.players.Players.FirstOrDefault(p => p.controllers.joystickCount == 0 && p.id < 8);
+                    // The partner is the player below id 8 already sharing this pad, else the first
+                    // one without a joystick. Without one the loop stops, which also skips any later
+                    // splits.
+                    Player otherPlayer = ReInput.players.Players.FirstOrDefault(p => p.id != selectedPlayer.id && p.id < 8 && ReInput.controllers.IsJoystickAssignedToPlayer(split.JoystickId, p.id))
+                        ?? ReInput.players.Players.FirstOrDefault(p => p.controllers.joystickCount == 0 && p.id < 8);
 
                     if (otherPlayer == null)
                         return;

@@ -166,33 +166,33 @@ public class HUDManager : MonoBehaviour
         // at -100, 0 and 100, four at -150 to 150. Other counts leave positions unchanged.
         if (numberOfPlayers == 1 || numberOfPlayers == 2)
         {
-            CheerAnimationsRectTr[0].localPosition = new Vector3(-50, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            CheerAnimationsRectTr[1].localPosition = new Vector3(50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            CheerAnimationsRectTr[0].localPosition = new Vector3(-50, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            CheerAnimationsRectTr[1].localPosition = new Vector3(50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
 
-            DefeatAnimationsRectTr[0].localPosition = new Vector3(-50, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            DefeatAnimationsRectTr[1].localPosition = new Vector3(50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            DefeatAnimationsRectTr[0].localPosition = new Vector3(-50, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            DefeatAnimationsRectTr[1].localPosition = new Vector3(50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
         }
         else if (numberOfPlayers == 3)
         {
-            CheerAnimationsRectTr[0].localPosition = new Vector3(-100, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            CheerAnimationsRectTr[1].localPosition = new Vector3(0, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            CheerAnimationsRectTr[2].localPosition = new Vector3(100, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            CheerAnimationsRectTr[0].localPosition = new Vector3(-100, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            CheerAnimationsRectTr[1].localPosition = new Vector3(0, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            CheerAnimationsRectTr[2].localPosition = new Vector3(100, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
 
-            DefeatAnimationsRectTr[0].localPosition = new Vector3(-100, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            DefeatAnimationsRectTr[1].localPosition = new Vector3(0, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            DefeatAnimationsRectTr[2].localPosition = new Vector3(100, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            DefeatAnimationsRectTr[0].localPosition = new Vector3(-100, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            DefeatAnimationsRectTr[1].localPosition = new Vector3(0, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            DefeatAnimationsRectTr[2].localPosition = new Vector3(100, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
         }
         else if (numberOfPlayers == 4)
         {
-            CheerAnimationsRectTr[0].localPosition = new Vector3(-150, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            CheerAnimationsRectTr[1].localPosition = new Vector3(-50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            CheerAnimationsRectTr[2].localPosition = new Vector3(50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            CheerAnimationsRectTr[3].localPosition = new Vector3(150, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            CheerAnimationsRectTr[0].localPosition = new Vector3(-150, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            CheerAnimationsRectTr[1].localPosition = new Vector3(-50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            CheerAnimationsRectTr[2].localPosition = new Vector3(50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            CheerAnimationsRectTr[3].localPosition = new Vector3(150, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
 
-            DefeatAnimationsRectTr[0].localPosition = new Vector3(-150, CheerAnimationsRectTr[0].position.y, CheerAnimationsRectTr[0].position.z);
-            DefeatAnimationsRectTr[1].localPosition = new Vector3(-50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            DefeatAnimationsRectTr[2].localPosition = new Vector3(50, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
-            DefeatAnimationsRectTr[3].localPosition = new Vector3(150, CheerAnimationsRectTr[1].position.y, CheerAnimationsRectTr[1].position.z);
+            DefeatAnimationsRectTr[0].localPosition = new Vector3(-150, CheerAnimationsRectTr[0].localPosition.y, CheerAnimationsRectTr[0].localPosition.z);
+            DefeatAnimationsRectTr[1].localPosition = new Vector3(-50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            DefeatAnimationsRectTr[2].localPosition = new Vector3(50, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
+            DefeatAnimationsRectTr[3].localPosition = new Vector3(150, CheerAnimationsRectTr[1].localPosition.y, CheerAnimationsRectTr[1].localPosition.z);
         }
     }
 

@@ -126,6 +126,18 @@ public class PlayerBase : MonoBehaviour
         GameManager.Instance.OnLevelCompleteEvent += LevelCompleteControllerVibration;
     }
 
+    /// <summary>
+    /// The GameManager outlives the level, so a character leaving with it drops its end handlers.
+    /// </summary>
+    private void OnDestroy()
+    {
+        GameManager.Instance.OnGameOverEvent -= GameEndBlockInput;
+        GameManager.Instance.OnGameOverEvent -= GameOverControllerVibration;
+
+        GameManager.Instance.OnLevelCompleteEvent -= GameEndBlockInput;
+        GameManager.Instance.OnLevelCompleteEvent -= LevelCompleteControllerVibration;
+    }
+
     public void Update()
     {
         if (GameIsPaused)

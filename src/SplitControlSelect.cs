@@ -111,9 +111,14 @@ public class SplitControlSelect : MonoBehaviour {
     {
         var controller = ReInput.controllers.GetController(ControllerType.Joystick, args.controllerId);
         var joystick = ReInput.controllers.Joysticks.FirstOrDefault(j => j.id == controller.id);
-        // Runs before the disconnect so the joystick can still be matched to its slot. Nothing
-        // here handles the case where no slot holds it.
-        var slot = ControlSlots.FirstOrDefault(sl => sl.SlotJoystick.id == joystick.id);
+        // Runs before the disconnect so the joystick can still be matched to its slot. Empty
+        // slots are skipped, and a joystick no slot holds changes nothing.
+        var slot = ControlSlots.FirstOrDefault(sl => sl.SlotJoystick != null && sl.SlotJoystick.id == joystick.id);
+
+        if (slot == null)
+        {
+            return;
+        }
 
         slot.OnSlotDisabled(joystick, true);
     }

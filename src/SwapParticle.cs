@@ -36,7 +36,7 @@ public class SwapParticle : MonoBehaviour
             transform.position = localPosition;
 
             // Stops within 1 unit of the target instead of landing exactly on it.
-            if (Vector2.Distance(transform.localPosition, finalTarget.localPosition) < 1f)
+            if (Vector2.Distance(transform.position, finalTarget.position) < 1f)
             {
                 Particle.Stop();
                 IsActive = false;

@@ -14,17 +14,18 @@ public class CharacterSelectTests : GameTest
 {
     #region Scene
     /// <summary>
-    /// The character select panel as the main menu holds it, then activated: a six-column grid built from the
-    /// element prefab, four player slots each with an outline and unlocker, the ready and unlock panels.
+    /// The character select panel as the main menu holds it, then activated: a grid (six columns unless
+    /// given) built from the element prefab, four player slots each with an outline and unlocker, the ready
+    /// and unlock panels.
     /// </summary>
-    private static CharacterSelect OpenCharacterSelect()
+    private static CharacterSelect OpenCharacterSelect(int columns = 6)
     {
         var panel = new GameObject("Character Select Panel");
         panel.SetActive(false);
         var select = panel.AddComponent<CharacterSelect>();
         var grid = panel.GetComponent<CharacterGrid>();
         grid.Grid = UI<GridLayoutGroup>(panel, "Grid");
-        grid.Grid.constraintCount = 6;
+        grid.Grid.constraintCount = columns;
         grid.CharacterElementPrefab = Prefab("Character Element", go =>
         {
             go.AddComponent<Animator>();
@@ -137,6 +138,32 @@ public class CharacterSelectTests : GameTest
         Assert.Equal(new[] { (CharacterId.Magali, 9999999, 0, -1), (CharacterId.Monica, 0, 1, pad.id) },
             players.Select(p => (p.Character.CharacterId, p.PlayerId, p.SlotIndex, p.ControllerId)));
         Assert.Equal(SceneHelper.Tutorial, SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void InAFourColumnGridTheBlanksBeforeFennotroWrapOntoTheNextRow()
+    {
+        ControllerTests.BootWithPads(0);
+        var grid = OpenCharacterSelect(4).CharacterGrid;
+
+        var cells = grid.AllCharacters.Skip(14).Select(b => (b.Character?.CharacterId, b.Row, b.Column));
+        Assert.Equal(new (CharacterId?, int, int)[] { (CharacterId.Jotalhao, 3, 2), (null, 3, 3), (null, 4, 0), (CharacterId.Fennotro, 4, 1) }, cells);
+        Assert.Same(grid.AllCharacters.Last(), grid.CharactersArray[4, 1]);
+    }
+
+    [Fact]
+    public void MovingLeftFromTheFirstCellOfARowEndingInEmptyCellsLandsOnItsLastCharacter()
+    {
+        ControllerTests.BootWithPads(0);
+        var keyboard = ReInput.controllers.Keyboard;
+        var outline = OpenCharacterSelect(7).PlayerSlots[0].Outline;
+        Tap(keyboard, "UISubmit");
+        Seconds(0.2f);
+        Tap(keyboard, "UIVertical", 1f);
+        Assert.Equal(CharacterId.Jotalhao, outline.CurrentCharacter.Character.CharacterId);
+
+        Tap(keyboard, "UIHorizontal", -1f);
+        Assert.Equal((CharacterId.Fennotro, 2, 3), (outline.CurrentCharacter.Character.CharacterId, outline.CurrentRow, outline.CurrentColumn));
     }
     #endregion
 

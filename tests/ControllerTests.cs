@@ -59,6 +59,18 @@ public class ControllerTests : GameTest
         return go;
     }
 
+    /// <summary>The main menu's panel manager (not started) showing the character select panel.</summary>
+    private static void ShowCharacterSelectPanel()
+    {
+        var panel = new GameObject("Character Select Panel");
+        panel.SetActive(false);
+        panel.AddComponent<CharacterSelect>();
+        var canvas = new GameObject("Canvas");
+        canvas.SetActive(false);
+        PanelManager.Instance = canvas.AddComponent<PanelManager>();
+        PanelManager.Instance.CurrentActivePanel = panel.AddComponent<UiPanel>();
+    }
+
     /// <summary>None, Split and SplitJoy, each with its art object.</summary>
     private static List<ControlLayout> Layouts(GameObject slot)
     {
@@ -140,6 +152,41 @@ public class ControllerTests : GameTest
         fresh.SetActionValue("UISubmit", 1f, 0);
         Frames(1);
         Assert.True(partner.GetButton("UISubmit"));
+    }
+
+    [Fact]
+    public void UnpluggingAPadWithoutASlotOrPastAnEmptySlotFreesOnlyItsOwnSlot()
+    {
+        var pads = BootWithPads(5);
+        var split = BuildSplitPanel();
+        split.gameObject.SetActive(true);
+
+        ReInput.controllers.UnplugJoystick(pads[4]);
+        ReInput.controllers.UnplugJoystick(pads[0]);
+        ReInput.controllers.UnplugJoystick(pads[1]);
+        Assert.Equal(new[] { null, null, pads[2], pads[3] }, split.ControlSlots.Select(s => s.SlotJoystick));
+        Assert.Equal(0, PlayerOf(1).controllers.joystickCount);
+    }
+
+    [Fact]
+    public void APadPluggedOnTheCharacterSelectPanelKeepsTheSplitPartnerAndANoneLayoutSharesNoPad()
+    {
+        var pads = BootWithPads(2);
+        LoadingManager.Instance.LoadScene(SceneHelper.MainMenu);
+        Seconds(2f);
+        ShowCharacterSelectPanel();
+        var controls = ControlsManager.Instance;
+        controls.SaveOrRemoveSplitLayout(new ControlLayout { LayoutType = LayoutType.None }, pads[1].id, 1);
+        controls.SaveOrRemoveSplitLayout(new ControlLayout { LayoutType = LayoutType.Split }, pads[0].id, 0);
+        controls.AssignSplitLayouts();
+        Assert.Single(controls.SplitPlayerControls);
+        Assert.Equal(new[] { pads[1] }, PlayerOf(1).controllers.Joysticks);
+        Assert.Equal(new[] { pads[0] }, PlayerOf(2).controllers.Joysticks);
+
+        var third = ReInput.controllers.PlugJoystick("Xbox One Controller");
+        Assert.Equal(new[] { third }, PlayerOf(3).controllers.Joysticks);
+        Assert.Equal(new[] { pads[0] }, PlayerOf(2).controllers.Joysticks);
+        Assert.Equal(0, PlayerOf(4).controllers.joystickCount);
     }
     #endregion
 }

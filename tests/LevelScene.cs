@@ -38,8 +38,9 @@ public static class LevelScene
     }
 
     /// <summary>
-    /// Hands the prefabs to the store and builds the level (camera, stats, HUD, LevelManager, a ground
-    /// whose top is y = 0, spawns at x = 0, -3, -6, -9), then runs until the characters stand.
+    /// Hands the prefabs to the store and builds the level (camera, stats, HUD centred on a 1920 x 1080
+    /// screen as its canvas is, LevelManager, a ground whose top is y = 0, spawns at x = 0, -3, -6, -9),
+    /// then runs until the characters stand.
     /// </summary>
     public static LevelManager Build()
     {
@@ -50,7 +51,7 @@ public static class LevelScene
         new GameObject("Level Stats").AddComponent<LevelStats>();
         Object("Ground", 0f, -1f, new Vector2(200f, 2f), false).layer = GroundLayer;
 
-        var hud = Inactive("HUD", Vector3.zero).AddComponent<HUDManager>();
+        var hud = Inactive("HUD", new Vector3(960f, 540f)).AddComponent<HUDManager>();
         hud.pausePanel = Panel(hud);
         hud.QuestsPanel = Panel(hud);
         hud.victoryPanel = Panel(hud);

@@ -22,6 +22,25 @@ public class PlayerTests : GameTest
         stair.SetActive(true);
         return component;
     }
+
+    /// <summary>Builds a level where Monica and Magali joined (after the boot).</summary>
+    private static void BuildWithMonicaAndMagali()
+    {
+        LevelScene.Join(CharacterId.Monica);
+        LevelScene.Join(CharacterId.Magali);
+        LevelScene.Build();
+    }
+
+    /// <summary>A cannon lever at x turning no cannon: a station offered to CastleInteract.</summary>
+    private static Interactable Lever(float x)
+    {
+        var go = LevelScene.Station(x);
+        go.AddComponent<Animator>();
+        var lever = go.AddComponent<CannonLever>();
+        (lever.InputAnim, lever.CannonsInfo) = (LevelScene.Prompt(go), new CannonLeverInfo[0]);
+        go.SetActive(true);
+        return go.GetComponent<Interactable>();
+    }
     #endregion
 
     #region C5 Spawn
@@ -42,12 +61,29 @@ public class PlayerTests : GameTest
             Assert.Equal("P" + (i + 1), Players[i].playerNumberText.text);
             var portrait = HUDManager.Instance.CheerAnimationsRectTr[i];
             Assert.True(portrait.gameObject.activeSelf);
+            Assert.Equal(new Vector3(100f * i - 50f, 0f), portrait.localPosition);
+            Assert.Equal(portrait.localPosition, HUDManager.Instance.DefeatAnimationsRectTr[i].localPosition);
             Assert.Same(infos[i].Character.CharacterHUDAnimator, portrait.GetComponent<Animator>().runtimeAnimatorController);
             Assert.Contains(LevelManager.Instance.PlayersJoysticks, t => t.Item1 == i && t.Item2 == pads[i].id);
         }
         Assert.False(HUDManager.Instance.CheerAnimationsRectTr[2].gameObject.activeSelf);
         Assert.Equal(-3f, Players[1].transform.position.x);
         Assert.Equal(LevelScene.StandY, Players[1].transform.position.y, 2);
+    }
+
+    [Fact]
+    public void WithNoJoinedPlayersTheSpawnsTakeTheFreePadsAndStillGetTheirNumbersAndCharacters()
+    {
+        Boot();
+        var pads = new[] { ReInput.controllers.PlugJoystick("Pad"), ReInput.controllers.PlugJoystick("Pad") };
+        LevelScene.Build();
+
+        var characters = GameManager.Instance.CharacterDatabase.Characters;
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.Equal(new[] { pads[i] }, Players[i].RewiredPlayer.controllers.Joysticks);
+            Assert.Equal(("P" + (i + 1), characters[i].CharacterId), (Players[i].playerNumberText.text, Players[i].Character));
+        }
     }
 
     [Fact]
@@ -147,6 +183,40 @@ public class PlayerTests : GameTest
         Assert.Equal(6f, item.GetComponent<Rigidbody2D>().velocity.x);
         Assert.Equal(LayerMask.NameToLayer("Item"), item.layer);
         Assert.Contains(AkSoundEngine.Posted, e => e.EventName == "All_Throw");
+    }
+
+    [Fact]
+    public void TheNearestStationsAreChosenByTheirWorldPositionAlsoUnderAParent()
+    {
+        Boot();
+        BuildWithMonicaAndMagali();
+        var castle = new GameObject("Castle");
+        castle.transform.position = new Vector3(5f, 0f);
+        var storages = new[] { LevelScene.Storage(5.3f, ItemId.Fuel), LevelScene.Storage(5.6f, ItemId.Fuel) };
+        var levers = new[] { Lever(5.3f), Lever(5.6f) };
+        storages[0].transform.SetParent(castle.transform);
+        levers[0].transform.SetParent(castle.transform);
+        LevelScene.Stand(Players[0], 5f);
+        Frames(3);
+
+        var interactions = Players[0].PlayerInteractions;
+        Assert.Same(storages[0].interactable, interactions.SelectedObject);
+        Assert.Same(levers[0], interactions.SelectedCastleObject);
+    }
+
+    [Fact]
+    public void CharactersLeftBehindInALevelDoNotAnswerTheNextLevelsEnd()
+    {
+        Boot();
+        BuildWithMonicaAndMagali();
+        var left = Players[0];
+        HUDManager.Instance.ReturnToMainMenu();
+        Seconds(2f);
+
+        BuildWithMonicaAndMagali();
+        GameManager.Instance.OnGameOver();
+        Assert.True(Players[0].GameIsPaused);
+        Assert.False(left.GameIsPaused);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening.TweenSettingsExtensions): the fluent setters of tweens and sequences.
+// Stand-in for DOTween (DG.Tweening.TweenSettingsExtensions, TweenExtensions): the fluent setters of tweens and sequences, and Kill.
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -42,6 +42,15 @@ namespace DG.Tweening
         {
             t.OnCompleteCallback = action;
             return t;
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        /// <summary>Stops the tween where it is, without completing it: OnComplete is not called.</summary>
+        public static void Kill(this Tween t)
+        {
+            t.IsActive = false;
         }
     }
 }
