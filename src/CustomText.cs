@@ -8,6 +8,7 @@ public class CustomText : MonoBehaviour
     private float intervalTime = 0.03f;
     public bool IsEnded { get; set; }
     private uint? _talk;
+    private Coroutine _reveal;
 
     private void Awake()
     {
@@ -26,7 +27,12 @@ public class CustomText : MonoBehaviour
         // The reveal total is the raw string length, rich-text tags included.
         UIText.textInfo.characterCount = text.Length;
 
-        StartCoroutine(TextRevealCoroutine());
+        // A reveal still running for the previous text stops, so only the new one sets IsEnded.
+        if (_reveal != null)
+        {
+            StopCoroutine(_reveal);
+        }
+        _reveal = StartCoroutine(TextRevealCoroutine());
         // This is set after StartCoroutine. The coroutine runs only up to its first wait, so it
         // cannot set IsEnded to true before this line.
         IsEnded = false;

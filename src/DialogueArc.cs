@@ -36,6 +36,7 @@ public class DialogueArc : MonoBehaviour
         {
             if (!Prefs.Instance.FirstTimePlayingArc01)
             {
+                GameManager.Instance.AllPlayersInputBlock = false;
                 controller.gameObject.SetActive(false);
                 yield break;
             }
@@ -45,6 +46,7 @@ public class DialogueArc : MonoBehaviour
         {
             if (!Prefs.Instance.FirstTimePlayingArc02)
             {
+                GameManager.Instance.AllPlayersInputBlock = false;
                 controller.gameObject.SetActive(false);
                 yield break;
             }
@@ -54,6 +56,7 @@ public class DialogueArc : MonoBehaviour
         {
             if (!Prefs.Instance.FirstTimePlayingArc03)
             {
+                GameManager.Instance.AllPlayersInputBlock = false;
                 controller.gameObject.SetActive(false);
                 yield break;
             }
@@ -63,6 +66,7 @@ public class DialogueArc : MonoBehaviour
         {
             if (!Prefs.Instance.FirstTimePlayingArc04)
             {
+                GameManager.Instance.AllPlayersInputBlock = false;
                 controller.gameObject.SetActive(false);
                 yield break;
             }

@@ -57,6 +57,8 @@ public class DialogueController : MonoBehaviour
     {
         _anim.SetBool("DialogueEnd", true);
         Buttons.SetActive(false);
+        // Presses while the box closes must not call NextAction past the last line.
+        BlockedInput = true;
     }
 
     private void Update()

@@ -8,6 +8,7 @@ public class LetterByLetterCinematic : MonoBehaviour
     TextMeshPro UIText;
     uint? _talk = null;
     float intervalTime = 0.03f;
+    Coroutine _reveal;
 
     public bool IsEnded { get; set; }
 
@@ -24,7 +25,11 @@ public class LetterByLetterCinematic : MonoBehaviour
         }
 
         UIText.textInfo.characterCount = UIText.text.Length;
-        StartCoroutine(TextRevealCoroutine());
+        if (_reveal != null)
+        {
+            StopCoroutine(_reveal);
+        }
+        _reveal = StartCoroutine(TextRevealCoroutine());
         IsEnded = false;
     }
 
@@ -37,7 +42,11 @@ public class LetterByLetterCinematic : MonoBehaviour
 
         UIText.text = text;
         UIText.textInfo.characterCount = text.Length;
-        StartCoroutine(TextRevealCoroutine());
+        if (_reveal != null)
+        {
+            StopCoroutine(_reveal);
+        }
+        _reveal = StartCoroutine(TextRevealCoroutine());
         IsEnded = false;
     }
 

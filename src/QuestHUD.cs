@@ -50,9 +50,12 @@ public class QuestHUD : MonoBehaviour
     /// <param name="state">The new state of this quest (default, complete, failed)</param>
     public void UpdateStatus(int index, QuestInfo info, QuestState state)
     {
-        // Index 1 maps to Quest2 and index 2 to Quest3; other values change nothing.
+        // Index 0 maps to Quest1, 1 to Quest2 and 2 to Quest3; other values change nothing.
         switch (index)
         {
+            case 0:
+                Quest1.UpdateStatus(state, info, null);
+                break;
             case 1:
                 Quest2.UpdateStatus(state, info, null);
                 break;
@@ -74,6 +77,9 @@ public class QuestHUD : MonoBehaviour
     {
         switch (index)
         {
+            case 0:
+                Quest1.UpdateStatus(state, info, craftedResource);
+                break;
             case 1:
                 Quest2.UpdateStatus(state, info, craftedResource);
                 break;

@@ -43,7 +43,7 @@ public class QuestPauseHUD : MonoBehaviour
     /// <param name="questPrefix">The common prefix to prepend to all descriptions</param>
     private void SetDescription(QuestElementHUD questElement, QuestInfo quest, string questPrefix)
     {
-        // Placeholder quests, with an Id of -1 or an Unknown type, leave the element's text and
+        // Placeholder quests, with an Id of -1 or an Undefined type, leave the element's text and
         // material as they were.
         if (quest.Id == -1 || quest.Type == QuestType.Undefined)
             return;
@@ -82,6 +82,9 @@ public class QuestPauseHUD : MonoBehaviour
     {
         switch (index)
         {
+            case 0:
+                Quest1.UpdateStatus(state, info, null);
+                break;
             case 1:
                 Quest2.UpdateStatus(state, info, null);
                 break;
@@ -103,6 +106,9 @@ public class QuestPauseHUD : MonoBehaviour
     {
         switch (index)
         {
+            case 0:
+                Quest1.UpdateStatus(state, info, craftedResource);
+                break;
             case 1:
                 Quest2.UpdateStatus(state, info, craftedResource);
                 break;

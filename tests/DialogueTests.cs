@@ -159,6 +159,24 @@ public class DialogueTests : GameTest
     }
 
     [Fact]
+    public void ANewLineSetWhileOneIsTypingIsRevealedAloneAndOnlyItsEndEndsTheTyping()
+    {
+        Boot();
+        var text = Dialogue<DialogueFennotroUnlock>(d => d.CharacterSelectDialogueKeys = new[] { "keyFennotroUnlock" })
+            .GetComponent<DialogueController>().text;
+        text.SetText(new string('a', 20));
+        Frames(3);
+        text.SetText(new string('b', 40));
+
+        Seconds(0.8f);
+        Assert.False(text.IsEnded);
+        Assert.InRange(text.GetComponent<TextMeshProUGUI>().maxVisibleCharacters, 21, 39);
+        Seconds(0.7f);
+        Assert.True(text.IsEnded);
+        Assert.Equal(40, text.GetComponent<TextMeshProUGUI>().maxVisibleCharacters);
+    }
+
+    [Fact]
     public void TheArcDialoguePlaysTheFirstTimeOnlyHoldingTheWavesAndPlayersUntilItEnds()
     {
         Boot();
@@ -181,6 +199,7 @@ public class DialogueTests : GameTest
         var again = Dialogue<DialogueArc>(d => { d.ArcNumber = 2; d.CharacterSelectDialogueKeys = new[] { "keyArc2Dialogue01" }; });
         Frames(1);
         Assert.False(again.gameObject.activeSelf);
+        Assert.False(GameManager.Instance.AllPlayersInputBlock);
     }
 
     [Fact]

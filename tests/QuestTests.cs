@@ -181,6 +181,25 @@ public class QuestTests : GameTest
         CraftAtAltar(ItemId.StunAmmo);
         Assert.Equal(QuestState.Complete, State(_hud.Quest2));
     }
+
+    [Fact]
+    public void IndexZeroUpdatesTheFirstQuestsStateAndCraftedCountOnTheQuestAndPauseHuds()
+    {
+        StartLevel(0);
+        var info = DataManager.Instance.GetLevelQuestsInfo(0);
+        var crafted = new ResourcesEntry { ResourceType = QuestResourceType.DamageBullet, NumberOfResources = 1 };
+
+        _hud.UpdateStatus(0, info[0], QuestState.Complete);
+        _pause.UpdateStatus(0, info[1], QuestState.Failed, crafted);
+        Assert.Equal(QuestState.Complete, State(_hud.Quest1));
+        Assert.Equal(QuestState.Failed, State(_pause.Quest1));
+        Assert.Equal("Quest Sansao Limited Short: 1 /12", _pause.Quest1.Text.text);
+
+        _hud.UpdateStatus(0, info[1], QuestState.InProgress, crafted);
+        _pause.UpdateStatus(0, info[0], QuestState.Complete);
+        Assert.Equal("Quest Sansao Limited Short: 1 /12", _hud.Quest1.Text.text);
+        Assert.Equal(QuestState.Complete, State(_pause.Quest1));
+    }
     #endregion
 
     #region Resource quests
