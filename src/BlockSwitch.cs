@@ -80,8 +80,11 @@ public class BlockSwitch : MonoBehaviour
                 {
                     for (int i = 0; i < OtherSwitches.Length; i++)
                     {
-                        // Only the flag is copied. Each other switch keeps its own lockout state.
+                        // The flag is copied and the lockout they took with this switch ends here,
+                        // so only one switch flips the flag.
                         OtherSwitches[i].IsGroupAActive = IsGroupAActive;
+                        OtherSwitches[i].isDisabled = false;
+                        OtherSwitches[i].timer = 0f;
                     }
                 }
 
@@ -92,9 +95,10 @@ public class BlockSwitch : MonoBehaviour
     public void ShowInput()
     {
         InputAnim.GetComponent<SpriteRenderer>().enabled = true;
-        InputAnim.SetBool("UpButton", true);
-        // HideInput leaves this object active and only hides the renderer.
+        // HideInput leaves this object active and only hides the renderer. It is activated before
+        // the bool is set, since an inactive animator drops it.
         InputAnim.gameObject.SetActive(true);
+        InputAnim.SetBool("UpButton", true);
     }
 
     public void HideInput()
@@ -122,6 +126,7 @@ public class BlockSwitch : MonoBehaviour
                 for (int i = 0; i < OtherSwitches.Length; i++)
                 {
                     OtherSwitches[i].ChangeAnimation(false);
+                    OtherSwitches[i].isDisabled = true;
                 }
             }
             ChangeAnimation(false);
@@ -135,6 +140,7 @@ public class BlockSwitch : MonoBehaviour
                 for (int i = 0; i < OtherSwitches.Length; i++)
                 {
                     OtherSwitches[i].ChangeAnimation(true);
+                    OtherSwitches[i].isDisabled = true;
                 }
             }
             ChangeAnimation(true);

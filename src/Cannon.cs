@@ -345,15 +345,19 @@ public class Cannon : MonoBehaviour
     {
         IsPowerOff = true;
 
-        // Power loss cancels cleaning. The timer and progress bar are left as they are, so
-        // cleaning picks up from the same timer value if started again.
+        // Power loss cancels cleaning: the player's animation, the bar and the cleaning sound
+        // stop. The timer and the bar's fill are left as they are, so cleaning picks up from the
+        // same timer value if started again.
         if (CurrentState == CannonState.Dirty)
         {
             isCleaning = false;
             if (cleaningPlayer != null)
             {
                 cleaningPlayer.PlayerBase.InputBlocked = false;
+                cleaningPlayer.CraftAnimation(false,1);
                 cleaningPlayer = null;
+                progressionBar.StopBar();
+                AudioManager.Instance.StopEvent("Cleaning_Cannon", gameObject);
             }
         }
         CannonStatus.gameObject.SetActive(true);
@@ -393,8 +397,7 @@ public class Cannon : MonoBehaviour
         _spr.material = interactable.DisabledMaterial;
         BaseSpr.material = interactable.DisabledMaterial;
 
-        // Cancels cleaning like PowerOff, but also stops the player's cleaning animation and the
-        // bar.
+        // Cancels cleaning, stopping the player's cleaning animation and the bar.
         if (CurrentState == CannonState.Dirty)
         {
             isCleaning = false;
@@ -466,7 +469,7 @@ public class Cannon : MonoBehaviour
             DOTween.To(() => CannonBase.Trajectory.lineStartColor, x => CannonBase.Trajectory.lineStartColor = x, TrajectoryHighlightStart, 0.5f);
             DOTween.To(() => CannonBase.Trajectory.lineEndColor, x => CannonBase.Trajectory.lineEndColor = x, TrajectoryHighlightEnd, 0.5f);
 
-            if (!isMoving)
+            if (!isMoving && CannonBase.TargetArea != null)
             {
                 CannonBase.TargetArea.GetComponent<TargetArea>().ShowArea();
             }
@@ -560,7 +563,7 @@ public class Cannon : MonoBehaviour
             DOTween.To(() => CannonBase.Trajectory.lineEndColor, x => CannonBase.Trajectory.lineEndColor = x, TrajectoryNormalEnd, 0.5f);
 
             // While retargeting, the coroutine controls the target area's visibility.
-            if (!isMoving)
+            if (!isMoving && CannonBase.TargetArea != null)
             {
                 CannonBase.TargetArea.GetComponent<TargetArea>().HideArea();
             }

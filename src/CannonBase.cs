@@ -92,7 +92,7 @@ public class CannonBase : MonoBehaviour
         LookDirection = (LookDirection)System.Enum.Parse(typeof(LookDirection), data.lookDirection);
 
         // The target area is matched by Id among the TargetArea objects loaded at this point; with
-        // no match TargetArea is null, and Update's trajectory refresh then throws.
+        // no match TargetArea is null, and the cannon still aims and fires by its velocities.
         var target = FindObjectsOfType<TargetArea>().FirstOrDefault(t => t.Id == CannonData.targetAreaData.id);
         TargetArea = target != null ? target.gameObject : null;
 
@@ -180,8 +180,9 @@ public class CannonBase : MonoBehaviour
         // speed is negated.
         int forward = CannonBody.transform.localEulerAngles.y >= 179 && CannonBody.transform.localEulerAngles.y <= 181 ? -1 : 1;
         float gravity = Physics2D.gravity.y;
-        float horizontalDistance = System.Math.Abs(transform.position.x - this.TargetArea.transform.position.x);
-        float verticalDistance = Mathf.Abs(transform.position.y - this.TargetArea.transform.position.y);
+        // Without a target area both distances are 0; they feed only the unused time.
+        float horizontalDistance = TargetArea != null ? System.Math.Abs(transform.position.x - this.TargetArea.transform.position.x) : 0f;
+        float verticalDistance = TargetArea != null ? Mathf.Abs(transform.position.y - this.TargetArea.transform.position.y) : 0f;
         float v0y = 0f;
         // With v0y set to 0 this is the time to fall verticalDistance, sqrt(2d/g); for example, a
         // 4.9 drop under gravity of -9.8 gives 1 second. The returned time is not used by Fire or

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class CannonManager : MonoBehaviour
 {
-    public CannonManager Instance { get; set; }
+    public static CannonManager Instance { get; set; }
 
     private void Awake()
     {

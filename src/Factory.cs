@@ -264,16 +264,23 @@ public class Factory : MonoBehaviour
     }
 
     /// <summary>
-    /// Work stops without being reset; PowerOn resumes only automatic recipes.
+    /// Work and its bar stop without being reset; PowerOn resumes only automatic recipes that are
+    /// not holding their product.
     /// </summary>
     private void PowerOff()
     {
+        if (isActive)
+        {
+            progressionBar.StopBar();
+        }
+
         isActive = false;
         IsPowerOff = true;
 
         if (currentPlayer != null)
         {
             currentPlayer.PlayerBase.InputBlocked = false;
+            currentPlayer.CraftAnimation(false, 0);
             currentPlayer.RemoveInteractivity(interactable, false);
             currentPlayer = null;
         }
@@ -282,9 +289,10 @@ public class Factory : MonoBehaviour
     private void PowerOn()
     {
         IsPowerOff = false;
-        if (currentMaterial != null && !currentMaterial.manual)
+        if (currentMaterial != null && !currentMaterial.manual && !holdingItem)
         {
             isActive = true;
+            progressionBar.EnableBar();
         }
     }
 

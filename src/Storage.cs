@@ -133,11 +133,12 @@ public class Storage : MonoBehaviour
                 return;
             }
 
-            // Falls through on purpose: the checks below may show the normal prompt again.
+            // No prompt while the station is being cleaned.
             if (interactable.IsDisabledCleaning)
             {
                 player.RemoveInteractivity(interactable, true);
                 player.RemoveInteractivity(interactable, false);
+                return;
             }
             
             // Only empty-handed players can take from storage.

@@ -124,6 +124,8 @@ public class CastleStationTests : GameTest
         Assert.True(Posted("Altar_Done_Hercules"));
         Assert.Equal(1, LevelStats.Instance.StunAmmo);
 
+        altar.GetComponent<Interactable>().OnPowerOff();
+        altar.GetComponent<Interactable>().OnPowerOn();
         Use(8f);
         Assert.Equal(ItemId.StunAmmo, Held);
         Assert.False(animator.GetBool("IsReady"));
@@ -171,6 +173,44 @@ public class CastleStationTests : GameTest
         Assert.Equal(Cannon.CannonState.Empty, cannon.CurrentState);
         Assert.False(_player.InputBlocked);
         Assert.True(cannon.FuelSocket.gameObject.activeSelf && cannon.FuelSocket.GetBool("IsEmpty"));
+    }
+
+    [Fact]
+    public void PowerLossWhileACannonIsCleanedStopsTheCleaningSoundBarAndAnimationUntilCleaningIsTakenUpAgain()
+    {
+        StartLevel();
+        var cannon = LevelScene.Cannon(12f, LevelScene.TargetArea(14.5f, 1));
+        var bar = cannon.GetComponent<ProgressionBar>();
+        cannon.CheatLoadCannonDmg();
+        Use(12f, "CastleInteract");
+        Tap(_pad, "CastleInteract");
+        Assert.True(bar.IsActive && _player.Animator.GetBool("IsCrafting"));
+
+        cannon.interactable.OnPowerOff();
+        Assert.False(bar.IsActive || _player.Animator.GetBool("IsCrafting"));
+        Assert.DoesNotContain(AkSoundEngine.Posted, e => e.EventName == "Cleaning_Cannon" && e.IsPlaying);
+        cannon.interactable.OnPowerOn();
+        Frames(2);
+        Tap(_pad, "CastleInteract");
+        Assert.True(bar.IsActive && _player.Animator.GetBool("IsCrafting"));
+        Seconds(1.5f);
+        Assert.Equal(Cannon.CannonState.Empty, cannon.CurrentState);
+    }
+
+    [Fact]
+    public void ACannonWhoseDataNamesNoLoadedTargetAreaStillDrawsItsArcAndFires()
+    {
+        StartLevel();
+        var cannon = LevelScene.Cannon(12f, LevelScene.TargetArea(14.5f, 1));
+        cannon.CannonBase.SetProperties(new CannonData { name = "Cannon", position = new Vector3(12f, 1f), rotation = Quaternion.identity,
+            targetAreaData = new TargetAreaData { id = 9 }, cartesianLocation = "Right", worldLocation = "Surface", lookDirection = "Right" });
+        Frames(1);
+        Assert.NotEmpty(cannon.CannonBase.Trajectory.predictionPoints);
+
+        cannon.CheatLoadCannonDmg();
+        Use(12f, "CastleInteract");
+        Assert.Equal(Cannon.CannonState.Dirty, cannon.CurrentState);
+        Assert.NotNull(Object.FindObjectOfType<BulletDamage>());
     }
     #endregion
 
@@ -248,6 +288,10 @@ public class CastleStationTests : GameTest
         var area = LevelScene.TargetArea(4f, 1);
         var enemies = new[] { Enemy(3.5f), Enemy(3.7f) };
         Frames(2);
+        var killed = Enemy(3.9f);
+        Frames(2);
+        Object.Destroy(killed.gameObject);
+        Frames(1);
 
         Drop(ItemId.StunAmmo, area);
         Frames(20);

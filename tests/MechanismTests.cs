@@ -211,6 +211,7 @@ public class MechanismTests : GameTest
         Assert.True(station.DisableBarHolder.activeSelf);
         Seconds(1.05f);
         Assert.False(station.IsDisabled || Player(0).PlayerBase.InputBlocked || station.DisableBarHolder.activeSelf);
+        Assert.DoesNotContain(AkSoundEngine.Posted, e => e.EventName == "Cleaning_Cannon" && e.IsPlaying);
         Assert.Same(initial, sprite.material);
         Frames(2);
         Tap(pad, "Interact");
@@ -249,21 +250,23 @@ public class MechanismTests : GameTest
     [Fact]
     public void ABlockSwitchSwapsTheActiveGroupAfterItsLockoutForAllItsSwitches()
     {
-        var pad = Level()[0];
+        var pads = Level();
         var (a, b) = (Block(20f), Block(24f));
         System.Action<BlockSwitch> wire = s => (s.InputAnim, s.IsGroupAActive, s.BlocksGroupA, s.BlocksGroupB) = (LevelScene.Prompt(s.gameObject), true, new[] { a }, new[] { b });
         var (first, second) = (Placed(0.4f, wire), Placed(30f, wire));
         (first.OtherSwitches, second.OtherSwitches) = (new[] { second }, new[] { first });
         float lockout = Settings.BlockSwitchChangeDuration;
+        LevelScene.Stand(Player(1).PlayerBase, 30f);
         Seconds(lockout + 0.1f);
         Assert.True(a.GetComponent<Collider2D>().enabled);
         Assert.False(b.GetComponent<Collider2D>().enabled || b.GetComponentInChildren<Animator>().GetBool("IsOn"));
 
-        Tap(pad, "CastleInteract");
+        Tap(pads[0], "CastleInteract");
         Assert.False(a.GetComponentInChildren<Animator>().GetBool("IsOn"));
         Assert.True(first.GetComponent<Animator>().GetBool("IsGreen") && second.GetComponent<Animator>().GetBool("IsGreen"));
-        Tap(pad, "CastleInteract");
-        Seconds(lockout);
+        Tap(pads[0], "CastleInteract");
+        Tap(pads[1], "CastleInteract");
+        Seconds(lockout + 0.1f);
         Assert.False(a.GetComponent<Collider2D>().enabled);
         Assert.True(b.GetComponent<Collider2D>().enabled && b.GetComponentInChildren<Animator>().GetBool("IsOn"));
         Assert.False(first.IsGroupAActive || second.IsGroupAActive);
