@@ -330,12 +330,12 @@ public class EnemyAdvancedRanged : EnemyBase
         yield return new WaitForSeconds(0.5f);
 
         // A stun carried over from the basic enemy only starts after the 0.6 s transmute pause, so
-        // the full remaining time is still served.
+        // the full remaining time is still served; a stun taken during the pause keeps its state.
         if (isStunned)
         {
             Stunned(time);
         }
-        else
+        else if (!IsStunned)
         {
             currentState = States.Walk;
         }

@@ -98,6 +98,7 @@ public class EnemyAttackRanged : MonoBehaviour
     {
         AttackEnd = true;
         StopAllCoroutines();
+        EnemyBase._anim.SetBool("IsAttacking", false);
     }
 
     public IEnumerator AttackCoroutine()

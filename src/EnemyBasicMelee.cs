@@ -189,7 +189,7 @@ public class EnemyBasicMelee : EnemyBase
         _anim.SetTrigger("IsSpawning");
 
         // The enemy does nothing for 2 s. A stun that arrives during that time only records
-        // IsStunned and switches to Stunned, and the check below then keeps it there.
+        // IsStunned, and the check below then switches to Stunned.
         yield return new WaitForSeconds(2f);
 
         if (!IsStunned)
@@ -254,8 +254,12 @@ public class EnemyBasicMelee : EnemyBase
         // Call base stunned to set the stun timer
         base.Stunned(stunTime);
 
-        //Change to Stunned state
-        currentState = States.Stunned;
+        //Change to Stunned state, unless a spawn or transmute coroutine holds the enemy; it reads
+        // IsStunned when it ends
+        if (currentState != States.Spawn && currentState != States.None)
+        {
+            currentState = States.Stunned;
+        }
         _anim.SetBool("IsStunned", true);
     }
 

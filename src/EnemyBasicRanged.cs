@@ -207,7 +207,11 @@ public class EnemyBasicRanged : EnemyBase
     {
         _rb2D.velocity = Vector2.zero;
         base.Stunned(stunTime);
-        currentState = States.Stunned;
+        // A spawn or transmute coroutine keeps its state; it reads IsStunned when it ends.
+        if (currentState != States.Spawn && currentState != States.None)
+        {
+            currentState = States.Stunned;
+        }
         _anim.SetBool("IsStunned", true);
     }
 

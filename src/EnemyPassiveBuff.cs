@@ -62,6 +62,9 @@ public class EnemyPassiveBuff : MonoBehaviour
                 i--;
             }
         }
+        // Emptied so a second stun does not debuff them again; the area lists them anew as it
+        // buffs them on re-entry.
+        buffedEnemies.Clear();
 
         yield return new WaitForSeconds(stunTime);
         BuffArea.enabled = true;
@@ -86,6 +89,7 @@ public class EnemyPassiveBuff : MonoBehaviour
                 i--;
             }
         }
+        buffedEnemies.Clear();
     }
 
     public void OnTriggerEnter2D(Collider2D hit)

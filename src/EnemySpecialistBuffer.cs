@@ -61,13 +61,16 @@ public class EnemySpecialistBuffer : EnemyBase
     }
 
     /// <summary>
-    /// Any bullet hit kills this enemy and removes its buff at once, whatever damage the base
-    /// applies.
+    /// Any bullet hit removes its buff at once; the hit kills it, through the base's OnDeath, only
+    /// when its last hit point goes.
     /// </summary>
     public override void DamageTaken(BulletDamage bullet)
     {
         base.DamageTaken(bullet);
-        currentState = States.Dead;
+        if (HitPoints <= 0)
+        {
+            currentState = States.Dead;
+        }
         passiveBuff.DisableBuff();
     }
 

@@ -100,10 +100,12 @@ public class WaveManager : MonoBehaviour
         Timer = 0;
         SetWaves();
 
-        // On a failed check the events stay unhooked, but Update still runs. HasWarningAppeared
-        // then never turns true, so the warning fires again every frame until the spawn.
+        // On a failed check the events stay unhooked and the waves stay paused.
         if (!SpawnAssertions(Waves))
+        {
+            IsPaused = true;
             return; //If failed assertions, cancel startup process to avoid issues.
+        }
 
         IsPaused = false;
         HasWarningAppeared = false;

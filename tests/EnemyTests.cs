@@ -288,6 +288,42 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
+    public void ABufferStunnedAgainBeforeItsStunEndsTakesItsBuffOffOnceAndGivesItBackAfterTheStun()
+    {
+        Boot();
+        EnemyScene.Build();
+        Frames(1);
+        EnemyScene.Spawn(EnemyType.SpecialistBuffer, 10.5f);
+        var walk = EnemyScene.Spawn(EnemyType.BasicRanged, 9.5f).GetComponent<EnemyMovementWalk>();
+        Frames(2);
+
+        EnemyScene.Shoot(ItemId.StunAmmo, 10f);
+        EnemyScene.Shoot(ItemId.StunAmmo, 10f);
+        Assert.Equal(-1f, walk.MoveSpeed, 3);
+        Seconds(3.1f);
+        Assert.Equal(-1.5f, walk.MoveSpeed, 3);
+    }
+
+    [Fact]
+    public void ABufferWithAHitPointLeftLosesItsAuraOnAHitAndDiesThroughItsDeathOnTheLastHit()
+    {
+        Boot();
+        EnemyScene.Build();
+        Frames(1);
+        var buffer = EnemyScene.Spawn(EnemyType.SpecialistBuffer, 10f);
+        Frames(2);
+        buffer.HitPoints = 2;
+        var count = LevelManager.Instance.numberOfEnemies;
+
+        EnemyScene.Shoot(ItemId.DamageAmmo, 10f);
+        Seconds(1.1f);
+        Assert.True(buffer && !buffer.GetComponent<EnemyPassiveBuff>().BuffArea.gameObject.activeSelf);
+        EnemyScene.Shoot(ItemId.DamageAmmo, buffer.transform.position.x);
+        Assert.Equal(count - 1, LevelManager.Instance.numberOfEnemies);
+        Assert.True(buffer._anim.GetBool("IsDead"));
+    }
+
+    [Fact]
     public void ADisablerDisablesAFreeCannonAfterItsCastTime()
     {
         Boot();
