@@ -38,7 +38,8 @@ public class CreditsPanel : MonoBehaviour
 
     private void Update()
     {
-        if (GetUiButtonDown("UICancel"))
+        // Only while the credits roll: the script also updates while another panel is shown.
+        if (isActive && GetUiButtonDown("UICancel"))
         {
             // Clears the selection so no button stays highlighted on the panel we return to.
             EventSystem.current.SetSelectedGameObject(null);

@@ -62,5 +62,12 @@ public class HoldButtonAction : MonoBehaviour
             initialTimer -= Time.unscaledDeltaTime;
             image.fillAmount = timer / ActionTime;
         }
+        else
+        {
+            // Released with nothing left to drain (a tap, or a hold that just fired): the next
+            // hold starts over, empty and with the tap guard.
+            initialTimer = 0;
+            image.fillAmount = 0;
+        }
     }
 }

@@ -98,7 +98,7 @@ public class MmTextButton : Button
 
 	/// <summary>
 	/// Character positions are read after a short wait. An empty label has characterCount 0, so the
-	/// last-character lookup uses index -1.
+	/// last-character lookup uses the first entry too.
 	/// </summary>
 	IEnumerator ChangeBunnyPosition()
 	{
@@ -112,7 +112,7 @@ public class MmTextButton : Button
 		float width = Rect.rect.width;
 		
 		float leftPosX = Text.textInfo.characterInfo[0].bottomLeft.x;
-		float RightPosX = Text.textInfo.characterInfo[Text.textInfo.characterCount-1].bottomRight.x;
+		float RightPosX = Text.textInfo.characterInfo[System.Math.Max(Text.textInfo.characterCount-1, 0)].bottomRight.x;
 		
 		float posY =Rect.localPosition.y;
 

@@ -181,14 +181,13 @@ public class PanelManager : MonoBehaviour
         else if (GameManager.Instance.CharacterSelectOnSceneLoad)
         {
             currentPanel = CharacterSelectPanel;
+            // Cleared once used, so later menu loads open on the first panel again.
+            GameManager.Instance.CharacterSelectOnSceneLoad = false;
 
             if (Prefs.Instance.CharacterSelectTutorialPlayed == false)
             {
                 CharSelectDialogue.Activate();
                 ToggleLabels(true, true);
-                // This flag is cleared only when the tutorial dialogue is shown; otherwise it
-                // stays set for the next scene load.
-                GameManager.Instance.CharacterSelectOnSceneLoad = false;
             }
         }
 

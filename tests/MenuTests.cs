@@ -94,8 +94,8 @@ public class MenuTests : GameTest
     /// <summary>
     /// Builds the main-menu scene after the boot (its Prefs object started, so its first-run defaults
     /// are in): the EventSystem with the Rewired module, then the canvas with the PanelManager, its
-    /// labels and overlay, and the panels with their controls, wired as the scene wires them; runs
-    /// two frames.
+    /// labels and overlay, and the panels with their controls, wired as the scene wires them (the
+    /// credits roll on its own object, which stays active beside its panel); runs two frames.
     /// </summary>
     private static Menu OpenMenu(bool firstPlay = false)
     {
@@ -164,15 +164,15 @@ public class MenuTests : GameTest
         menu.Tab.OffText = Ui("Tab Off", menu.Tab.transform).AddComponent<Text>();
         menu.Tab.OnText = Ui("Tab On", menu.Tab.transform).AddComponent<Text>();
 
-        var credits = menu.CreditsPanel = creditsPanel.gameObject.AddComponent<CreditsPanel>();
-        creditsPanel.gameObject.AddComponent<CanvasGroup>();
+        var credits = menu.CreditsPanel = Ui("Credits", root.transform).AddComponent<CreditsPanel>();
+        credits.gameObject.AddComponent<CanvasGroup>();
         creditsPanel.HasCustomBackAction = true;
         creditsPanel.OnPanelSelectedEvent = new UnityEvent();
         creditsPanel.OnPanelSelectedEvent.AddListener(credits.StartPanel);
         creditsPanel.OnPanelDeselectedEvent = new UnityEvent();
         creditsPanel.OnPanelDeselectedEvent.AddListener(credits.Disable);
         credits.ConfirmLabel = manager.OkLabel.gameObject.AddComponent<TextMeshProUGUI>();
-        credits.panel = (RectTransform)Ui("Credits Roll", creditsPanel.transform).transform;
+        credits.panel = (RectTransform)Ui("Credits Roll", credits.transform).transform;
         (credits.NormalSpeed, credits.AcceleratedSpeed, credits.EndPosition) = (100f, 1000f, 1000f);
 
         characterSelect.HasCustomBackAction = true;
@@ -196,7 +196,7 @@ public class MenuTests : GameTest
     [Theory]
     [InlineData(true, false, "01 Panel Main Menu")]
     [InlineData(false, true, "04 Character Select")]
-    public void TheStartPanelFollowsTheGameManagerFlags(bool levelSelectInTutorial, bool characterSelect, string panel)
+    public void TheStartPanelFollowsTheGameManagerFlagsOnceAndTheNextMenuLoadOpensTheMainMenu(bool levelSelectInTutorial, bool characterSelect, string panel)
     {
         Boot();
         var gameManager = GameManager.Instance;
@@ -209,7 +209,11 @@ public class MenuTests : GameTest
         Assert.Equal(new[] { panel }, ActivePanels);
         Assert.Equal(panel, menu.Manager.CurrentActivePanel.name);
         Assert.False(gameManager.AllPlayersInputBlock || gameManager.LevelSelectOnSceneLoad);
-        Assert.Equal(characterSelect, gameManager.CharacterSelectOnSceneLoad);
+
+        gameManager.LoadMainMenu();
+        Seconds(2f);
+        OpenMenu();
+        Assert.Equal(new[] { "01 Panel Main Menu" }, ActivePanels);
     }
 
     [Fact]
@@ -349,7 +353,7 @@ public class MenuTests : GameTest
 
     #region B4 Credits
     [Fact]
-    public void TheCreditsRollFasterWhileSubmitIsHeldEndOnTheFirstPanelAndCancelReturnsAtOnce()
+    public void TheCreditsRollFasterWhileSubmitIsHeldEndOnTheFirstPanelAndCancelReturnsAtOnceOnlyWhileTheyRoll()
     {
         Boot();
         var menu = OpenMenu();
@@ -370,6 +374,7 @@ public class MenuTests : GameTest
 
         Press(UIActions.Submit);
         Seconds(1f);
+        Press(UIActions.Cancel);
         Press(UIActions.Cancel);
         Assert.Equal(new[] { "01 Panel Main Menu" }, ActivePanels);
         Assert.Equal(0f, roll.localPosition.y);
