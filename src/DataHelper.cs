@@ -296,16 +296,18 @@ public static class DataHelper
 
                 var levelNumber = baseFolder + GetLevelNumber(levelCounter);
                 var container = Resources.LoadAll(levelNumber, typeof(LevelQuests));
-                // The counter is not advanced on a missing or empty folder, so every later level
-                // reads the folder meant for the one before.
+                // The counter is advanced on a missing or empty folder too, so each later level
+                // still reads its own folder.
                 if (container == null)
                 {
                     Debug.LogError("[DataHelper]: " + arc.name + " Level " + GetLevelNumber(levelCounter) + " has no container !!!!");
+                    levelCounter++;
                     continue;
                 }
 
                 if (!container.Any())
                 {
+                    levelCounter++;
                     continue;
                 }
 

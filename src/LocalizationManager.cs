@@ -56,6 +56,10 @@ public class LocalizationManager : MonoBehaviour
         if (string.IsNullOrEmpty(key))
             return defaultValue;
 
+        // A manager added in edit mode never runs Awake, so the texts are read on first use.
+        if (_allTexts == null)
+            _allTexts = GetAllValues();
+
         bool success = _allTexts.TryGetValue(key, out var localizedValue);
 
         if (!success)

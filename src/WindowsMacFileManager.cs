@@ -110,8 +110,11 @@ public class WindowsMacFileManager : FileManager
             //Open file
             string encryptedOutput = File.ReadAllText(path);
 
+            //Decrypt data
+            string deserializeOutput = FileSerializer.DeserializeFromString<string>(encryptedOutput);
+
             //Convert Json To data
-            newData = JsonUtility.FromJson<GameData>(encryptedOutput);
+            newData = JsonUtility.FromJson<GameData>(deserializeOutput);
 
             done = true;
         });
@@ -134,11 +137,14 @@ public class WindowsMacFileManager : FileManager
         //Convert it to json
         string jsonOutput = JsonUtility.ToJson(gamedata, true);
 
+        //Serialize it
+        string serializeOutput = FileSerializer.SerializeToString(jsonOutput);
+
         Debug.LogWarning("[WinMacFM]: Begin saving file...");
         System.Threading.Thread t = new System.Threading.Thread(() =>
         {
             //Save the data to a file
-            File.WriteAllText(FilePath, jsonOutput);
+            File.WriteAllText(FilePath, serializeOutput);
             done = true;
         });
         t.Start();

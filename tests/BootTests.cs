@@ -64,6 +64,19 @@ public class BootTests : GameTest
         Assert.NotNull(quests[1]);
         Assert.Equal(QuestType.Undefined, quests[1].type);
     }
+
+    [Fact]
+    public void ALevelWhoseQuestFolderHoldsNoContainerGetsNoQuestsAndTheLaterLevelsStillGetTheirOwn()
+    {
+        var folder = DataHelper.GetPath(Difficulty.Normal);
+        Resources.AddAsset(folder + "Level 07/Level Quests", new TextAsset("{}"));
+        Boot();
+
+        var levels = SavedLevels(ArcId.Arc2, Difficulty.Normal);
+        var nextQuest = (Quest)Resources.Load<LevelQuests>(folder + "Level 08/Level Quests").Quest2;
+        Assert.Equal(QuestType.Undefined, levels[2].quests[1].type);
+        Assert.Equal(nextQuest.Id, levels[3].quests[1].id);
+    }
     #endregion
 
     #region A2 First-run prefs
