@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Rewired;
+using RewiredConsts;
 using UnityEngine;
 
 /// <summary>
@@ -9,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class CebolaCode : MonoBehaviour
 {
-    readonly int[] _cebolaCode = {42, 42, 41, 41, 39, 40, 39, 40, 34, 33};
+    readonly int[] _cebolaCode = {Action.PadUp, Action.PadUp, Action.PadDown, Action.PadDown, Action.PadLeft, Action.PadRight, Action.PadLeft, Action.PadRight, Action.Y, Action.X};
     List<int> _combination = new List<int>();
     readonly float _timeLimit = 1.5f;
     float _codeTimer;
@@ -35,18 +36,18 @@ public class CebolaCode : MonoBehaviour
 
             // Only one action per frame is recorded, in this priority order if several are pressed
             // together.
-            if (GetUiButtonDown(42))
-                _combination.Add(42);
-            else if (GetUiButtonDown(41))
-                _combination.Add(41);
-            else if (GetUiButtonDown(39))
-                _combination.Add(39);
-            else if (GetUiButtonDown(40))
-                _combination.Add(40);
-            else if (GetUiButtonDown(34))
-                _combination.Add(34);
-            else if (GetUiButtonDown(33))
-                _combination.Add(33);
+            if (GetUiButtonDown(Action.PadUp))
+                _combination.Add(Action.PadUp);
+            else if (GetUiButtonDown(Action.PadDown))
+                _combination.Add(Action.PadDown);
+            else if (GetUiButtonDown(Action.PadLeft))
+                _combination.Add(Action.PadLeft);
+            else if (GetUiButtonDown(Action.PadRight))
+                _combination.Add(Action.PadRight);
+            else if (GetUiButtonDown(Action.Y))
+                _combination.Add(Action.Y);
+            else if (GetUiButtonDown(Action.X))
+                _combination.Add(Action.X);
 
             // Compares every entry pressed so far: matches keep waiting, a match of the last entry
             // activates the mode, and a mismatch resets. In every other case the loop breaks after

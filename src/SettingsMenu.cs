@@ -51,7 +51,7 @@ public class SettingsMenu : MonoBehaviour {
 
     public bool GetUIButton()
     {
-        return ReInput.players.AllPlayers.Any(p => p.GetButtonDown(6));
+        return ReInput.players.AllPlayers.Any(p => p.GetButtonDown(RewiredConsts.Action.UISubmit));
     }
 
     public void AddSliderListener(MmSlider slider, UnityAction<float, MmSlider> onValueChanged)
