@@ -147,13 +147,13 @@ public static class DataHelper
     /// </summary>
     public static int GetTotalCoins(GameData data)
     {
-        var casltemaniaEasyQuests = GetAllDifficultyQuests(data.easyData).Where(q => q.isComplete);
-        var casltemaniaNormalQuests = GetAllDifficultyQuests(data.normalData).Where(q => q.isComplete);
-        var casltemaniaHardQuests = GetAllDifficultyQuests(data.hardData).Where(q => q.isComplete);
+        var castlemaniaEasyQuests = GetAllDifficultyQuests(data.easyData).Where(q => q.isComplete);
+        var castlemaniaNormalQuests = GetAllDifficultyQuests(data.normalData).Where(q => q.isComplete);
+        var castlemaniaHardQuests = GetAllDifficultyQuests(data.hardData).Where(q => q.isComplete);
 
-        int castlemaniaCoins = casltemaniaEasyQuests.Sum(q => q.coins) +
-            casltemaniaNormalQuests.Sum(q => q.coins) +
-            casltemaniaHardQuests.Sum(q => q.coins);
+        int castlemaniaCoins = castlemaniaEasyQuests.Sum(q => q.coins) +
+            castlemaniaNormalQuests.Sum(q => q.coins) +
+            castlemaniaHardQuests.Sum(q => q.coins);
 
         // The tutorial's coins are not stored as quests, so they are added as a fixed amount.
         return castlemaniaCoins + 3; //3 coins on Tutorial
@@ -166,8 +166,8 @@ public static class DataHelper
     /// </summary>
     public static QuestData[] GetAllDifficultyQuests(ArcData[] arcs)
     {
-        var levels = arcs.Sum(a => a.levels.Sum(l => l.quests.Length));
-        var totalQuests = new QuestData[levels];
+        var questCount = arcs.Sum(a => a.levels.Sum(l => l.quests.Length));
+        var totalQuests = new QuestData[questCount];
         int counter = 0;
 
         foreach (var arc in arcs)
@@ -411,9 +411,9 @@ public static class DataHelper
     /// </summary>
     public static Quest GetQuestAssetById(int id, List<Quest> quests)
     {
-        var s = quests.Find(q => q.Id == id);
-        if (s != null)
-            return s;
+        var quest = quests.Find(q => q.Id == id);
+        if (quest != null)
+            return quest;
 
         Debug.LogError("[Quest]: Couldn't find the quest with Id: " + id);
         return null;
