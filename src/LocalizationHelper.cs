@@ -80,10 +80,10 @@ public static class LocalizationHelper
         var manager = LocalizationManager.Instance;
 
         var name = manager.GetText(keyName, defaultValue);
-        var shortD = manager.GetText(keyShortDescription, defaultValue);
-        var d = manager.GetText(keyDescription, defaultValue);
+        var shortDescription = manager.GetText(keyShortDescription, defaultValue);
+        var description = manager.GetText(keyDescription, defaultValue);
 
-        return new LocalizedTexts(name, shortD, d);
+        return new LocalizedTexts(name, shortDescription, description);
     }
 
     /// <summary>
