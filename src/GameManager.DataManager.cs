@@ -22,8 +22,8 @@ public class DataManager : MonoBehaviour
                 return _instance;
             }
 
-            var dataManager = new GameObject("DataManager");
-            var instance = dataManager.AddComponent<DataManager>();
+            var container = new GameObject("DataManager");
+            var instance = container.AddComponent<DataManager>();
 
             _instance = instance;
             return _instance;
@@ -64,8 +64,8 @@ public class DataManager : MonoBehaviour
 
     public QuestInfo[] GetLevelQuestsInfo(int containerIndex)
     {
-        List<LevelQuests> questData = GetQuests(Diff);
-        return DataHelper.GetLevelQuests(Diff, Arc, Level, containerIndex, questData, Data);
+        List<LevelQuests> questContainers = GetQuests(Diff);
+        return DataHelper.GetLevelQuests(Diff, Arc, Level, containerIndex, questContainers, Data);
     }
 
     private bool IsDifficultyComplete(Difficulty difficulty)
