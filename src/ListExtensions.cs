@@ -33,11 +33,11 @@ public static class ListExtensions
         // Lists and arrays bind to the IList overload, which is more specific. This one serves
         // other sequences, which have no count to preset.
         List<Character> newList = new List<Character>();
-        foreach (Character w in ienumerable)
+        foreach (Character character in ienumerable)
         {
-            newList.Add(w.Clone(
-                w.Name, w.Key, w.CharacterId, w.IsUnlocked, w.CharacterAnimator,
-                w.CharacterHUDAnimator, w.CharacterPortrait, w.CharacterPortraitSelected));
+            newList.Add(character.Clone(
+                character.Name, character.Key, character.CharacterId, character.IsUnlocked, character.CharacterAnimator,
+                character.CharacterHUDAnimator, character.CharacterPortrait, character.CharacterPortraitSelected));
         }
         return newList;
     }

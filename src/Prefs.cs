@@ -45,8 +45,8 @@ public class Prefs : MonoBehaviour
             if (_instance)
                 return _instance;
 
-            GameObject g = new GameObject("Prefs");
-            return _instance = g.AddComponent<Prefs>();
+            GameObject container = new GameObject("Prefs");
+            return _instance = container.AddComponent<Prefs>();
         }
 
         set

@@ -105,7 +105,7 @@ public class WindowsMacFileManager : FileManager
         bool done = false;
         GameData newData = new GameData();
         Debug.LogWarning("[WinMacFM]: Begin loading file...");
-        System.Threading.Thread t = new System.Threading.Thread(() =>
+        System.Threading.Thread thread = new System.Threading.Thread(() =>
         {
             //Open file
             string encryptedOutput = File.ReadAllText(path);
@@ -118,13 +118,13 @@ public class WindowsMacFileManager : FileManager
 
             done = true;
         });
-        t.Start();
+        thread.Start();
 
         while (!done)
         {
-            Debug.LogWarning($"[WinMacFM]: Loading file... {t.ThreadState}");
+            Debug.LogWarning($"[WinMacFM]: Loading file... {thread.ThreadState}");
         }
-        Debug.Log($"[WinMacFM]: File loaded ! {t.ThreadState}");
+        Debug.Log($"[WinMacFM]: File loaded ! {thread.ThreadState}");
 
         return newData;
     }
@@ -141,18 +141,18 @@ public class WindowsMacFileManager : FileManager
         string serializeOutput = FileSerializer.SerializeToString(jsonOutput);
 
         Debug.LogWarning("[WinMacFM]: Begin saving file...");
-        System.Threading.Thread t = new System.Threading.Thread(() =>
+        System.Threading.Thread thread = new System.Threading.Thread(() =>
         {
             //Save the data to a file
             File.WriteAllText(FilePath, serializeOutput);
             done = true;
         });
-        t.Start();
+        thread.Start();
 
         while (!done)
         {
-            Debug.LogWarning($"[WinMacFM]: Saving file... {t.ThreadState}");
+            Debug.LogWarning($"[WinMacFM]: Saving file... {thread.ThreadState}");
         }
-        Debug.Log($"[WinMacFM]: File saved ! {t.ThreadState}");
+        Debug.Log($"[WinMacFM]: File saved ! {thread.ThreadState}");
     }
 }
