@@ -203,6 +203,6 @@ public class AudioManager : AudioManagerBase
 
     public void PlayBackgroundMusic()
     {
-        _bgmId = Convert.ToUInt32(PlayEvent("Play_Music", this.gameObject));
+        _bgmId = PlayEvent("Play_Music", this.gameObject);
     }
 }
