@@ -64,7 +64,7 @@ public class ArcButton : MmButton
 	private void Update()
 	{
 		// Every active ArcButton checks this, so a single press invokes onClick on all of them.
-		if (LevelSelect.Instance.GetNegativeUiButtonDown(4) && !GameManager.Instance.AllPlayersInputBlock)
+		if (LevelSelect.Instance.GetNegativeUiButtonDown(RewiredConsts.Action.UIVertical) && !GameManager.Instance.AllPlayersInputBlock)
         {
             onClick.Invoke();
         }

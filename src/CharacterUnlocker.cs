@@ -10,7 +10,7 @@ public class CharacterUnlocker : MonoBehaviour
     /// Rewired action id, read with GetButton so holding counts, unlike the GetButtonDown checks
     /// elsewhere.
     /// </summary>
-    private const int SubmitActionId = 6;
+    private const int SubmitActionId = RewiredConsts.Action.UISubmit;
 
     public UnlockBar UnlockBar;
     

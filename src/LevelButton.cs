@@ -120,8 +120,8 @@ public class LevelButton : MmButton {
 
     void Update()
     {
-        // Action 4 from any player returns focus to the arc list while a level is highlighted.
-        if (LevelSelect.Instance.GetUiButtonDown(4) 
+        // UIVertical from any player returns focus to the arc list while a level is highlighted.
+        if (LevelSelect.Instance.GetUiButtonDown(RewiredConsts.Action.UIVertical) 
             && !GameManager.Instance.AllPlayersInputBlock)
         {
             LevelSelect.Instance.ReturnToArc();

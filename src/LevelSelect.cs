@@ -60,17 +60,17 @@ public class LevelSelect : MonoBehaviour {
 
     private void LateUpdate()
     {
-        // Action 7 steps back one level: from levels to arcs, or from arcs to the previous panel.
+        // UICancel steps back one level: from levels to arcs, or from arcs to the previous panel.
         if (IsSelectingLevel && !IsSelectingArc)
         {
-            if (GetUiButtonDown(7)
+            if (GetUiButtonDown(RewiredConsts.Action.UICancel)
                 && !GameManager.Instance.AllPlayersInputBlock)
             {
                 ReturnToArc();
             }
         }
 
-        else if (!IsSelectingLevel && IsSelectingArc && GetUiButtonDown(7)
+        else if (!IsSelectingLevel && IsSelectingArc && GetUiButtonDown(RewiredConsts.Action.UICancel)
                                                      && !GameManager.Instance.AllPlayersInputBlock)
         {
             PanelManager.Instance.PreviousPanel(PanelManager.Instance.CurrentActivePanel.PreviousPanel);

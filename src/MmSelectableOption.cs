@@ -27,7 +27,7 @@ public class MmSelectableOption : Selectable
 	/// <summary>
 	/// Rewired action id polled on every player for left/right input.
 	/// </summary>
-	private const int UiHorizontalActionId = 3;
+	private const int UiHorizontalActionId = RewiredConsts.Action.UIHorizontal;
 
 	public Image[] Components;
 	

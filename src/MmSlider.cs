@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class MmSlider : Slider
 {
-	private const int UiHorizontalActionId = 3;
+	private const int UiHorizontalActionId = RewiredConsts.Action.UIHorizontal;
 
 	/// <summary>
 	/// List of all the UI elements that should change their color when this slider is highlighted. They should be
