@@ -79,9 +79,9 @@ public class MmSelectableOption : Selectable
 		LabelText.fontMaterial = TextHighlightMaterial;
 		OptionText.fontMaterial = TextHighlightMaterial;
 
-		foreach (var i in Components)
+		foreach (var image in Components)
 		{
-			i.color = HighlightColor;
+			image.color = HighlightColor;
 		}
 
 		AudioManager.Instance.PlayEvent("Button_Highlight_Menu", gameObject);
@@ -94,9 +94,9 @@ public class MmSelectableOption : Selectable
 		LabelText.fontMaterial = TextNormalMaterial;
 		OptionText.fontMaterial = TextNormalMaterial;
 
-		foreach (var i in Components)
+		foreach (var image in Components)
 		{
-			i.color = NormalColor;
+			image.color = NormalColor;
 		}
 	}
 

@@ -59,9 +59,9 @@ public class MmSlider : Slider
 		base.OnSelect(eventData);
 		Text.fontMaterial = TextHighlightMaterial;
 		
-		foreach (var i in Components)
+		foreach (var image in Components)
 		{
-			i.color = HighlightColor;
+			image.color = HighlightColor;
 		}
 		
 		AudioManager.Instance.PlayEvent("Button_Highlight_Menu", gameObject);
@@ -72,9 +72,9 @@ public class MmSlider : Slider
 		base.OnDeselect(eventData);
 		Text.fontMaterial = TextNormalMaterial;
 		
-		foreach (var i in Components)
+		foreach (var image in Components)
 		{
-			i.color = NormalColor;
+			image.color = NormalColor;
 		}
 	}
 	
