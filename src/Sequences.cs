@@ -7,16 +7,16 @@ public class Sequences : MonoBehaviour
 
     void Start()
     {
-        Sequence s = DOTween.Sequence();
+        Sequence sequence = DOTween.Sequence();
         // Join runs the rotation at the same time as the move up. The scale step starts after both
         // finish.
-        s.Append(target.DOMoveY(2, 1));
-        s.Join(target.DORotate(new Vector3(0, 135, 0), 1));
-        s.Append(target.DOScaleY(0.2f, 1));
+        sequence.Append(target.DOMoveY(2, 1));
+        sequence.Join(target.DORotate(new Vector3(0, 135, 0), 1));
+        sequence.Append(target.DOScaleY(0.2f, 1));
         // Duration is read after the first two steps, so the move along X lasts 2 seconds and
         // starts at time 0.
-        s.Insert(0, target.DOMoveX(4, s.Duration()).SetRelative());
+        sequence.Insert(0, target.DOMoveX(4, sequence.Duration()).SetRelative());
         // With Yoyo, four loops means two passes forward and two passes back.
-        s.SetLoops(4, LoopType.Yoyo);
+        sequence.SetLoops(4, LoopType.Yoyo);
     }
 }
