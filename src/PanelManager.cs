@@ -347,7 +347,7 @@ public class PanelManager : MonoBehaviour
     /// <summary>
     /// Coroutine for <see cref="PreviousPanel"/> function.
     /// </summary>
-    public IEnumerator PreviousPanelCr(UiPanel nextPanel)
+    public IEnumerator PreviousPanelCr(UiPanel previousPanel)
     {
         yield return null;
     }
