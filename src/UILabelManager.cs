@@ -17,8 +17,7 @@ public class UILabelManager : MonoBehaviour
 
 
             GameObject go = PanelManager.Instance.gameObject;
-            UILabelManager labelManager = go.AddComponent<UILabelManager>();
-            _instance = labelManager;
+            _instance = go.AddComponent<UILabelManager>();
             
             return _instance;
         } 
