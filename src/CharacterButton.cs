@@ -82,8 +82,8 @@ public class CharacterButton : MonoBehaviour
         SelectedGo.SetActive(false);
 
         // Locked portraits use AlphaColor as their alpha; unlocked ones are fully opaque.
-        var angle = (isUnlocked) ? 1 : AlphaColor;
-        CharacterImage.color = new Color(CharacterImage.color.r, CharacterImage.color.g, CharacterImage.color.b, angle);
+        var alpha = (isUnlocked) ? 1 : AlphaColor;
+        CharacterImage.color = new Color(CharacterImage.color.r, CharacterImage.color.g, CharacterImage.color.b, alpha);
     }
 
     public void SetCharacter(CharacterId id, string charName, string charKey, bool isUnlocked, RuntimeAnimatorController characterAnimator, RuntimeAnimatorController characterAnimatorHUD, Sprite charPortrait, Sprite charPortraitSelected, int row, int column)
