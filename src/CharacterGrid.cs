@@ -73,26 +73,26 @@ public class CharacterGrid : MonoBehaviour
                     }
                 }
 
-                var isUnlocked = false;
+                var isLocked = false;
                 // After the true end, only the listed characters start locked so they can be
                 // unlocked with the animation. Otherwise the stored flag is used.
                 if (DataManager.Instance.CharsToUnlockAfterTrueEnd != null)
                 {
                     if (DataManager.Instance.CharsToUnlockAfterTrueEnd.Contains(character.CharacterId))
                     {
-                        isUnlocked = true;
+                        isLocked = true;
                     }
                 }
                 else
                 {
-                    isUnlocked = !character.IsUnlocked;
+                    isLocked = !character.IsUnlocked;
                 }
 
                 // Create the Character element
-                var obj = Instantiate(CharacterElementPrefab, rectTr, false);
-                var charButton = obj.GetComponent<CharacterButton>();
-                charButton.SetCharacter(character.CharacterId, character.Name, character.Key, !isUnlocked, character.CharacterAnimator, character.CharacterHUDAnimator, character.CharacterPortrait, character.CharacterPortraitSelected, row, column);
-                obj.name = charButton.Character.Name;
+                var charElement = Instantiate(CharacterElementPrefab, rectTr, false);
+                var charButton = charElement.GetComponent<CharacterButton>();
+                charButton.SetCharacter(character.CharacterId, character.Name, character.Key, !isLocked, character.CharacterAnimator, character.CharacterHUDAnimator, character.CharacterPortrait, character.CharacterPortraitSelected, row, column);
+                charElement.name = charButton.Character.Name;
 
                 if (!character.IsUnlocked)
                 {
@@ -140,9 +140,9 @@ public class CharacterGrid : MonoBehaviour
     public CharacterButton AddBlankCharacter(RectTransform grid)
     {
         // Create the Character element
-        var obj = Instantiate(CharacterElementPrefab, grid, false);
-        var charButton = obj.GetComponent<CharacterButton>();
-        obj.GetComponent<CanvasGroup>().alpha = 0;  // Set transparency to 0. Serves to hold the place at the grid
+        var charElement = Instantiate(CharacterElementPrefab, grid, false);
+        var charButton = charElement.GetComponent<CharacterButton>();
+        charElement.GetComponent<CanvasGroup>().alpha = 0;  // Set transparency to 0. Serves to hold the place at the grid
 
         return charButton;
     }
@@ -186,10 +186,10 @@ public class CharacterGrid : MonoBehaviour
         return nullRowsCounter + 1;
     }
 
-    int NumberOfRows(int x, int y)
+    int NumberOfRows(int elements, int columns)
     {
         // Ceiling division: 9 elements in 4 columns gives 2 rows with remainder 1, so 3 rows.
-        var rows = Math.DivRem(x, y, out var rem);
+        var rows = Math.DivRem(elements, columns, out var rem);
         return (rem == 0) ? rows : rows + 1;
     }
 
