@@ -197,7 +197,7 @@ public class ControlsManager : MonoBehaviour
                 Player system = ReInput.players.SystemPlayer;
                 // The keyboard half always goes to player id 8. If no such player exists, this
                 // throws.
-                Player player = ReInput.players.Players.FirstOrDefault(p => p.id == 8);
+                Player player = ReInput.players.Players.FirstOrDefault(p => p.id == RewiredConsts.Player.System2);
 
                 player.controllers.AddController(ControllerType.Keyboard, ReInput.controllers.Keyboard.id, false);
 
