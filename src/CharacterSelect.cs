@@ -48,7 +48,7 @@ public class CharacterSelect : MonoBehaviour
             ReInput.ControllerPreDisconnectEvent += OnControllerDisconnected;
             // Player id 8 is checked by id elsewhere as a keyboard player; if no player has that
             // id this stays null and the submit check in VerifyAnyStartButtonPressed throws.
-            _keyboardPlayer2 = ReInput.players.Players.FirstOrDefault(p => p.id == 8);
+            _keyboardPlayer2 = ReInput.players.Players.FirstOrDefault(p => p.id == RewiredConsts.Player.System2);
             ChangeNumberOfRelics();
         }
 
@@ -152,7 +152,7 @@ public class CharacterSelect : MonoBehaviour
                 
                 // Ids 9999999 and 8 are treated as keyboard players, so they are exempt from the
                 // joystick requirement.
-                if (pinfo.ControllerPlayer.id != 9999999 && pinfo.ControllerPlayer.id != 8 && pinfo.ControllerPlayer.controllers.joystickCount <= 0)
+                if (pinfo.ControllerPlayer.id != RewiredConsts.Player.System && pinfo.ControllerPlayer.id != RewiredConsts.Player.System2 && pinfo.ControllerPlayer.controllers.joystickCount <= 0)
                 {
                     Debug.LogError($"[CharSelect]: Couldn't find a joystick for previous player {pinfo.ControllerId}");
                     continue;
@@ -195,10 +195,10 @@ public class CharacterSelect : MonoBehaviour
 
             for (var i = 0; i < PlayerSlots.Count; i++)
             {
-                var p = PlayerSlots[i];
+                var slot = PlayerSlots[i];
                 var color = colorList[i];
 
-                p.SetProperties(i, color);
+                slot.SetProperties(i, color);
             }
         }
 
