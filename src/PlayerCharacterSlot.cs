@@ -112,7 +112,7 @@ public class PlayerCharacterSlot : MonoBehaviour
             return;
         }
 
-        var startPanel = CharacterSelect.Instance.ReadyPanel;
+        var readyPanel = CharacterSelect.Instance.ReadyPanel;
         var noCurrentCharOutlined = Outline.CurrentCharacter == null;
         var currentCharSelectedByMe = !noCurrentCharOutlined && Outline.CurrentCharacter.IsSelectedByMe(Player.id);
 
@@ -130,7 +130,7 @@ public class PlayerCharacterSlot : MonoBehaviour
             {
                 // Submit starts the game only while the ready panel is visible, so a locked player
                 // cannot start until everyone is ready.
-                if (Player.GetButtonDown("UISubmit") && startPanel.gameObject.activeSelf)
+                if (Player.GetButtonDown("UISubmit") && readyPanel.gameObject.activeSelf)
                 {
                     CharacterSelect.Instance.LoadLevel();
                 }
@@ -153,14 +153,14 @@ public class PlayerCharacterSlot : MonoBehaviour
 
         // The direction is given by whichever out value was set; a negative press yields -1 before
         // the positive check is tried.
-        if (GetAxisNegative("UIHorizontal", out var notUsedHorizontal) || GetAxisPositive("UIHorizontal", out notUsedHorizontal))
+        if (GetAxisNegative("UIHorizontal", out var horizontalDirection) || GetAxisPositive("UIHorizontal", out horizontalDirection))
         {
-            Outline.ChangeColumn(notUsedHorizontal);
+            Outline.ChangeColumn(horizontalDirection);
         }
 
-        if (GetAxisNegative("UIVertical", out var notUsedVertical) || GetAxisPositive("UIVertical", out notUsedVertical))
+        if (GetAxisNegative("UIVertical", out var verticalDirection) || GetAxisPositive("UIVertical", out verticalDirection))
         {
-            Outline.ChangeRow(notUsedVertical);
+            Outline.ChangeRow(verticalDirection);
         }
     }
 
@@ -195,7 +195,7 @@ public class PlayerCharacterSlot : MonoBehaviour
         // The short delay keeps the same submit press that joined the player from also being read
         // by Update as a select.
         yield return new WaitForSeconds(.15f);
-        bool isKeyboard = player.id == 9999999 || player.id == 8;
+        bool isKeyboard = player.id == RewiredConsts.Player.System || player.id == RewiredConsts.Player.System2;
         
         IsAssigned = true;
         Player = player;
@@ -216,7 +216,7 @@ public class PlayerCharacterSlot : MonoBehaviour
     public IEnumerator OnSlotAssigned(Player player, Character character)
     {
        yield return new WaitForSeconds(.1f);
-       bool isKeyboard = player.id == 9999999 || player.id == 8;
+       bool isKeyboard = player.id == RewiredConsts.Player.System || player.id == RewiredConsts.Player.System2;
        
         IsAssigned = true;
         IsReady = false;
