@@ -15,7 +15,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 0;
+            return RewiredConsts.Action.Move_Horizontal;
         }
     }
 
@@ -23,7 +23,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 1;
+            return RewiredConsts.Action.Move_Vertical;
         }
     }
 
@@ -31,7 +31,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 2;
+            return RewiredConsts.Action.Jump;
         }
     }
 
@@ -39,7 +39,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 8;
+            return RewiredConsts.Action.Interact;
         }
     }
 
@@ -47,7 +47,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 9;
+            return RewiredConsts.Action.CastleInteract;
         }
     }
 
@@ -55,7 +55,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 26;
+            return RewiredConsts.Action.Pause;
         }
     }
 
@@ -63,7 +63,7 @@ public class PlayerInput : MonoBehaviour
     {
         get
         {
-            return 30;
+            return RewiredConsts.Action.Swap;
         }
     }
 
