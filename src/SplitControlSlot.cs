@@ -110,12 +110,12 @@ public class SplitControlSlot : MonoBehaviour
   }
 
   /// <summary>
-  /// Action 3 cycles layouts with wrap-around in both directions, e.g. with 3 layouts, back from 0
+  /// UIHorizontal cycles layouts with wrap-around in both directions, e.g. with 3 layouts, back from 0
   /// goes to 2 and forward from 2 goes to 0.
   /// </summary>
   public void ChangeLayoutInputs()
   {
-    if (AssignedPlayer.GetNegativeButtonDown(3))
+    if (AssignedPlayer.GetNegativeButtonDown(RewiredConsts.Action.UIHorizontal))
     {
       if (LayoutIndex <= 0)
       {
@@ -128,7 +128,7 @@ public class SplitControlSlot : MonoBehaviour
 
       OnLayoutChanged();
     }
-    else if (AssignedPlayer.GetButtonDown(3))
+    else if (AssignedPlayer.GetButtonDown(RewiredConsts.Action.UIHorizontal))
     {
       if (LayoutIndex >= Layouts.Count - 1)
       {

@@ -52,7 +52,7 @@ public class SplitKeyboardSlot : MonoBehaviour
 
   public void ChangeLayoutInputs()
   {
-    if (ReInput.players.SystemPlayer.GetNegativeButtonDown(3))
+    if (ReInput.players.SystemPlayer.GetNegativeButtonDown(RewiredConsts.Action.UIHorizontal))
     {
       if (LayoutIndex <= 0)
       {
@@ -65,7 +65,7 @@ public class SplitKeyboardSlot : MonoBehaviour
 
       OnLayoutChanged();
     }
-    else if (ReInput.players.SystemPlayer.GetButtonDown(3))
+    else if (ReInput.players.SystemPlayer.GetButtonDown(RewiredConsts.Action.UIHorizontal))
     {
       if (LayoutIndex >= Layouts.Count - 1)
       {
