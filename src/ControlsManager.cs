@@ -316,12 +316,12 @@ public class ControlsManager : MonoBehaviour
         switch (type)
         {
             case LayoutType.None:
-                return 0;
+                return RewiredConsts.Layout.Joystick.Default;
             case LayoutType.Split: 
-                return index % 2 == 0 ? 1 : 2;
+                return index % 2 == 0 ? RewiredConsts.Layout.Joystick.SplitLeft : RewiredConsts.Layout.Joystick.SplitRight;
             case LayoutType.SplitJoy: 
-                return index % 2 == 0 ? 3 : 4;
-            default: return 0;
+                return index % 2 == 0 ? RewiredConsts.Layout.Joystick.SplitJoyLeft : RewiredConsts.Layout.Joystick.SplitJoyRight;
+            default: return RewiredConsts.Layout.Joystick.Default;
         }
     }
 
@@ -333,10 +333,10 @@ public class ControlsManager : MonoBehaviour
         switch (type)
         {
             case LayoutType.None:
-                return 0;
+                return RewiredConsts.Layout.Keyboard.Default;
             case LayoutType.Split: 
-                return index % 2 == 0 ? 1 : 2;
-            default: return 0;
+                return index % 2 == 0 ? RewiredConsts.Layout.Keyboard.SplitLeft : RewiredConsts.Layout.Keyboard.SplitRight;
+            default: return RewiredConsts.Layout.Keyboard.Default;
         }
     }
 }
