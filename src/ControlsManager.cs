@@ -18,9 +18,7 @@ public class ControlsManager : MonoBehaviour
         {
             if (_instance == null)
             {
-                GameObject go = GameManager.Instance.gameObject;
-                ControlsManager manager = go.AddComponent<ControlsManager>();
-                _instance = manager;
+                _instance = GameManager.Instance.gameObject.AddComponent<ControlsManager>();
             }
             return _instance;
         }
