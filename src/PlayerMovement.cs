@@ -108,8 +108,7 @@ public class PlayerMovement : MonoBehaviour
                 return;
             }
 
-            Vector2 v = new Vector2(HorizontalSpeed, PlayerBase.Rigidbody.velocity.y);
-            PlayerBase.Rigidbody.velocity = v;
+            PlayerBase.Rigidbody.velocity = new Vector2(HorizontalSpeed, PlayerBase.Rigidbody.velocity.y);
             PlayerBase.Animator.SetFloat("Walk", PlayerBase.PlayerInput.GetJoystickAxisX);
         }
         else
@@ -161,7 +160,7 @@ public class PlayerMovement : MonoBehaviour
 
                 // Lets the player pass through the stair's solid collider while climbing;
                 // LeaveStairs turns this collision back on.
-                currentStair.GetComponent<Stair>().IgnoreCollision(PlayerBase.Collider2D, true);
+                currentStair.IgnoreCollision(PlayerBase.Collider2D, true);
 
                 // Snaps to the stair's x so the climb stays centred on the ladder.
                 transform.position = new Vector3(currentStair.transform.position.x, transform.position.y, transform.position.z);
@@ -186,7 +185,7 @@ public class PlayerMovement : MonoBehaviour
                 PlayerBase.Rigidbody.gravityScale = 0;
                 IsClimbingStairs = true;
 
-                currentStair.GetComponent<Stair>().IgnoreCollision(PlayerBase.Collider2D, true);
+                currentStair.IgnoreCollision(PlayerBase.Collider2D, true);
 
                 transform.position = new Vector3(currentStair.transform.position.x, transform.position.y, transform.position.z);
 
@@ -276,10 +275,10 @@ public class PlayerMovement : MonoBehaviour
 
     public void PlaySfxWalk()
     {
-        string value = (PlayerBase.Character == CharacterId.Bidu || 
+        string eventName = (PlayerBase.Character == CharacterId.Bidu || 
             PlayerBase.Character == CharacterId.Floquinho) ? "Dog_Walk" : "All_Walk";
 
-        AudioManager.Instance.PlayEvent(value, gameObject);
+        AudioManager.Instance.PlayEvent(eventName, gameObject);
     }
 
     public void PlaySfxJump()
