@@ -205,43 +205,43 @@ public class PlayerInteractions : MonoBehaviour
     /// Adds a candidate once; repeated calls for the same object are ignored, so the lists hold no
     /// duplicates.
     /// </summary>
-    public void CheckInteractivity(Interactable obj, bool isCastleObject)
+    public void CheckInteractivity(Interactable interactable, bool isCastleObject)
     {
         if (!isCastleObject)
         {
             for (int i = 0; i < nearInteractables.Count; i++)
             {
-                if (obj == nearInteractables[i])
+                if (interactable == nearInteractables[i])
                 {
                     return;
                 }
             }
 
-            nearInteractables.Add(obj);
+            nearInteractables.Add(interactable);
         }
         else
         {
             for (int i = 0; i < nearCastleInteractables.Count; i++)
             {
-                if (obj == nearCastleInteractables[i])
+                if (interactable == nearCastleInteractables[i])
                 {
                     return;
                 }
             }
 
-            nearCastleInteractables.Add(obj);
+            nearCastleInteractables.Add(interactable);
         }
     }
 
-    public void RemoveInteractivity(Interactable obj, bool isCastleObject)
+    public void RemoveInteractivity(Interactable interactable, bool isCastleObject)
     {
         if (!isCastleObject)
         {
             for (int i = 0; i < nearInteractables.Count; i++)
             {
-                if (obj == nearInteractables[i])
+                if (interactable == nearInteractables[i])
                 {
-                    obj.ReturnToNormal();
+                    interactable.ReturnToNormal();
                     nearInteractables.RemoveAt(i);
                 }
             }
@@ -250,9 +250,9 @@ public class PlayerInteractions : MonoBehaviour
         {
             for (int i = 0; i < nearCastleInteractables.Count; i++)
             {
-                if (obj == nearCastleInteractables[i])
+                if (interactable == nearCastleInteractables[i])
                 {
-                    obj.ReturnToNormal();
+                    interactable.ReturnToNormal();
                     nearCastleInteractables.RemoveAt(i);
                 }
             }
@@ -357,40 +357,38 @@ public class PlayerInteractions : MonoBehaviour
 /// </summary>
 protected void SfxCraftSpecific()
 {
-    string value = "All_Craft";
+    string eventName = "All_Craft";
 
     switch (PlayerBase.Character)
     {
-        case CharacterId.Astronauta: value = "Astronauta_Craft"; break;
-        case CharacterId.Cascao: value = "Cascao_Craft"; break;
-        case CharacterId.Cebolinha: value = "Cebolinha_Craft"; break;
-        case CharacterId.ChicoBento: value = "ChicoBento_Craft"; break;
-        case CharacterId.DoContra: value = "DoContra_Craft"; break;
+        case CharacterId.Astronauta: eventName = "Astronauta_Craft"; break;
+        case CharacterId.Cascao: eventName = "Cascao_Craft"; break;
+        case CharacterId.Cebolinha: eventName = "Cebolinha_Craft"; break;
+        case CharacterId.ChicoBento: eventName = "ChicoBento_Craft"; break;
+        case CharacterId.DoContra: eventName = "DoContra_Craft"; break;
         case CharacterId.Bidu:
-        case CharacterId.Floquinho: value = "Dogs_Craft"; break;
-        case CharacterId.Franjinha: value = "Franjinha_Craft"; break;
-        case CharacterId.Jeremias: value = "Jeremias_Craft"; break;
-        case CharacterId.Jotalhao: value = "Jotalhao_Craft"; break;
-        case CharacterId.Magali: value = "Magali_Craft"; break;
-        case CharacterId.Marina: value = "Marina_Craft"; break;
-        case CharacterId.Fennotro: value = "Fennotro_Craft"; break;
-        case CharacterId.Monica: value = "Monica_Craft"; break;
-        case CharacterId.Nimbus: value = "Nimbus_Craft"; break;
-        case CharacterId.Piteco: value = "Piteco_Craft"; break;
+        case CharacterId.Floquinho: eventName = "Dogs_Craft"; break;
+        case CharacterId.Franjinha: eventName = "Franjinha_Craft"; break;
+        case CharacterId.Jeremias: eventName = "Jeremias_Craft"; break;
+        case CharacterId.Jotalhao: eventName = "Jotalhao_Craft"; break;
+        case CharacterId.Magali: eventName = "Magali_Craft"; break;
+        case CharacterId.Marina: eventName = "Marina_Craft"; break;
+        case CharacterId.Fennotro: eventName = "Fennotro_Craft"; break;
+        case CharacterId.Monica: eventName = "Monica_Craft"; break;
+        case CharacterId.Nimbus: eventName = "Nimbus_Craft"; break;
+        case CharacterId.Piteco: eventName = "Piteco_Craft"; break;
     }
 
-    AudioManager.Instance.PlayEvent(value, gameObject);
+    AudioManager.Instance.PlayEvent(eventName, gameObject);
 }
 
 protected void SfxCraftGeneric()
     {
-        string value = "All_Craft";
-        AudioManager.Instance.PlayEvent(value, gameObject);
+        AudioManager.Instance.PlayEvent("All_Craft", gameObject);
     }
 
     protected void SfxStopCraft()
     {
-        string value = "Stop_DoContra_Craft";
-        AudioManager.Instance.PlayEvent(value, gameObject);
+        AudioManager.Instance.PlayEvent("Stop_DoContra_Craft", gameObject);
     }
 }
