@@ -61,21 +61,21 @@ public class CharacterSpawn : MonoBehaviour
 
         // Always picked, even for the non-clone. This needs at least one unlocked character
         // besides the player's own.
-        Character tempChar = GetRandomCharacter(PlayerInfo.Character.CharacterId);
+        Character cloneCharacter = GetRandomCharacter(PlayerInfo.Character.CharacterId);
 
         // The first spawn keeps the chosen character; the clone gets a random different one and
         // shows in HUD slot 1.
-        playerBase.Animator.runtimeAnimatorController = !isClone ? PlayerInfo.Character.CharacterAnimator : tempChar.CharacterAnimator;
+        playerBase.Animator.runtimeAnimatorController = !isClone ? PlayerInfo.Character.CharacterAnimator : cloneCharacter.CharacterAnimator;
         playerBase.RewiredPlayer = PlayerInfo.ControllerPlayer;
         // Both single-player spawns share player number 0 and the same Rewired player; the clone
         // starts deactivated.
         playerBase.IsSinglePlayer = true;
         playerBase.SetPlayerNumber(0);
-        playerBase.Character = !isClone ? PlayerInfo.Character.CharacterId : tempChar.CharacterId;
+        playerBase.Character = !isClone ? PlayerInfo.Character.CharacterId : cloneCharacter.CharacterId;
         if (isClone)
         {
             playerBase.Deactivate();
-            HUDManager.Instance.SetCharactersHUDAnimation(1, tempChar.CharacterHUDAnimator);
+            HUDManager.Instance.SetCharactersHUDAnimation(1, cloneCharacter.CharacterHUDAnimator);
         }
         else
         {
@@ -91,7 +91,7 @@ public class CharacterSpawn : MonoBehaviour
         // Only unlocked characters are candidates. The player's own character is removed, so the
         // pick never duplicates it.
         List<Character> characters = DataManager.Instance.Data.characterData.Where(c => c.IsUnlocked).ToList().Copy();
-        List<Character> tempChar = GameManager.Instance.CharacterDatabase.Characters.ToList();        
+        List<Character> databaseCharacters = GameManager.Instance.CharacterDatabase.Characters.ToList();        
         Character origChar = characters.Find(c => c.CharacterId == id); //Getting the original character, that has the name and the hud.
         characters.Remove(origChar); //Removing the original character.
 
@@ -99,7 +99,7 @@ public class CharacterSpawn : MonoBehaviour
 
         // The unlocked data entry is mapped back to the database instance, which holds the
         // animator. If none matches, Find returns null.
-        return tempChar.Find(c => c.CharacterId == randomChar.CharacterId); //Gets the character's instance to use in the animator.
+        return databaseCharacters.Find(c => c.CharacterId == randomChar.CharacterId); //Gets the character's instance to use in the animator.
     }
 
     //--------------------------------------------------------------For Cinematics-----------------------------------------------------------------
@@ -117,11 +117,11 @@ public class CharacterSpawn : MonoBehaviour
 
             // Gives this player the first joystick not yet assigned, and at most one. The second
             // check skips the rest once one is added.
-            foreach (var item in ReInput.controllers.Joysticks)
+            foreach (var joystick in ReInput.controllers.Joysticks)
             {
-                if (ReInput.controllers.IsJoystickAssigned(item)) continue;
+                if (ReInput.controllers.IsJoystickAssigned(joystick)) continue;
                 if (playerBase.RewiredPlayer.controllers.joystickCount > 0) continue;
-                playerBase.RewiredPlayer.controllers.AddController(ControllerType.Joystick, item.id, true);
+                playerBase.RewiredPlayer.controllers.AddController(ControllerType.Joystick, joystick.id, true);
             }
 
             playerBase.SetPlayerNumber(PlayerNumber);
