@@ -88,13 +88,13 @@ public class TeleporterLever : MonoBehaviour
     {
         if (hit.GetComponent<PlayerInteractions>())
         {
-            PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
+            PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
             // While recharging, the lever is taken out of the player's interactables, so it cannot
             // be highlighted or used.
             if (isRecharghing)
-                script.RemoveInteractivity(interactable, true);
+                player.RemoveInteractivity(interactable, true);
             else
-                script.CheckInteractivity(interactable, true);
+                player.CheckInteractivity(interactable, true);
         }
     }
 
@@ -102,8 +102,8 @@ public class TeleporterLever : MonoBehaviour
     {
         if (hit.GetComponent<PlayerInteractions>())
         {
-            PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
-            script.RemoveInteractivity(interactable, true);
+            PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
+            player.RemoveInteractivity(interactable, true);
         }
     }
     public void PlaySFXLever()

@@ -76,12 +76,12 @@ public class TreadmillButton : MonoBehaviour
 	{
 		if (hit.GetComponent<PlayerInteractions>())
 		{
-			PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
+			PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
 			// While the belts run, the button is taken out of the player's interactables.
 			if (isActive)
-				script.RemoveInteractivity(interactable, true);
+				player.RemoveInteractivity(interactable, true);
 			else
-				script.CheckInteractivity(interactable, true);
+				player.CheckInteractivity(interactable, true);
 		}
 	}
 
@@ -89,8 +89,8 @@ public class TreadmillButton : MonoBehaviour
 	{
 		if (hit.GetComponent<PlayerInteractions>())
 		{
-			PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
-			script.RemoveInteractivity(interactable, true);
+			PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
+			player.RemoveInteractivity(interactable, true);
 		}
 	}
 }

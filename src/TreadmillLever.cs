@@ -67,8 +67,8 @@ public class TreadmillLever : MonoBehaviour
     {
         if (hit.GetComponent<PlayerInteractions>())
         {
-            PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
-            script.CheckInteractivity(interactable, true);
+            PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
+            player.CheckInteractivity(interactable, true);
         }
     }
 
@@ -76,8 +76,8 @@ public class TreadmillLever : MonoBehaviour
     {
         if (hit.GetComponent<PlayerInteractions>())
         {
-            PlayerInteractions script = hit.GetComponent<PlayerInteractions>();
-            script.RemoveInteractivity(interactable, true);
+            PlayerInteractions player = hit.GetComponent<PlayerInteractions>();
+            player.RemoveInteractivity(interactable, true);
         }
     }
 }
