@@ -100,8 +100,8 @@ public class BulletStun : MonoBehaviour
     {
         if (hit.GetComponent<AreaEffectStun>())
         {
-            AreaEffectStun slowEffect = hit.GetComponent<AreaEffectStun>();
-            slowEffect.Disable();
+            AreaEffectStun stunArea = hit.GetComponent<AreaEffectStun>();
+            stunArea.Disable();
         }
     }
 }
