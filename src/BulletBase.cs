@@ -239,21 +239,21 @@ public class BulletBase : MonoBehaviour
     {
         // Zero means no condition bits; a later HasFlag with a zero quest condition is always
         // true.
-        BountyCondition questCondition = wasKilled ? BountyCondition.Kill : (BountyCondition)0;
+        BountyCondition condition = wasKilled ? BountyCondition.Kill : (BountyCondition)0;
 
         if (enemy.IsStunned && !enemy.IsSlowed)
         {
-            return questCondition | BountyCondition.Stun;
+            return condition | BountyCondition.Stun;
         }
         else if (!enemy.IsStunned && enemy.IsSlowed)
         {
-            return questCondition | BountyCondition.Slow;
+            return condition | BountyCondition.Slow;
         }
         else if (enemy.IsStunned && enemy.IsSlowed)
         {
-            return questCondition | BountyCondition.Stun | BountyCondition.Slow;
+            return condition | BountyCondition.Stun | BountyCondition.Slow;
         }
 
-        return questCondition;
+        return condition;
     }
 }
