@@ -188,10 +188,10 @@ public class CannonBase : MonoBehaviour
         // 4.9 drop under gravity of -9.8 gives 1 second. The returned time is not used by Fire or
         // the predictor.
         float time = (Mathf.Sqrt(-2 * v0y / gravity) + Mathf.Sqrt(2 * -(verticalDistance - v0y) / gravity));
-        Vector2 v0x = new Vector2(Mathf.Cos(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * (V0x * forward), 0);
-        Vector2 v0y2 = new Vector2(0, Mathf.Sin(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * V0y);
+        Vector2 horizontalVelocity = new Vector2(Mathf.Cos(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * (V0x * forward), 0);
+        Vector2 verticalVelocity = new Vector2(0, Mathf.Sin(CannonBody.localEulerAngles.z * Mathf.Deg2Rad) * V0y);
 
-        return new BulletLaunchData(new Vector2(v0x.x, v0y2.y), time);
+        return new BulletLaunchData(new Vector2(horizontalVelocity.x, verticalVelocity.y), time);
     }
 
     private float GetXAxisModifier()
