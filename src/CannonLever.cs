@@ -48,11 +48,11 @@ public class CannonLever : MonoBehaviour
         // Start runs after every Awake, so this captures each cannon's inspector starting target
         // as well as its z rotation and velocity. That entry is appended last, which makes the
         // lists cycle back to the original state.
-        foreach (CannonLeverInfo x in CannonsInfo)
+        foreach (CannonLeverInfo cannonInfo in CannonsInfo)
         {
-            x.TargetAreas.Add(x.Cannon.CannonBase.TargetArea);
-            x.Rotations.Add(x.Cannon.transform.eulerAngles.z);
-            x.Velocities.Add(new Vector2(x.Cannon.CannonBase.V0x, x.Cannon.CannonBase.V0y));
+            cannonInfo.TargetAreas.Add(cannonInfo.Cannon.CannonBase.TargetArea);
+            cannonInfo.Rotations.Add(cannonInfo.Cannon.transform.eulerAngles.z);
+            cannonInfo.Velocities.Add(new Vector2(cannonInfo.Cannon.CannonBase.V0x, cannonInfo.Cannon.CannonBase.V0y));
         }
 
     }
