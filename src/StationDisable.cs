@@ -44,10 +44,10 @@ public class StationDisable : MonoBehaviour
             cleanTimer += Time.deltaTime;
             // Scales linearly with elapsed time, e.g. CleanTime 4 and 1 second elapsed with an
             // authored width of 2 gives 0.5. A CleanTime of zero makes this divide by zero.
-            float progressionBar = finalProgressionBarValue * (cleanTimer / CleanTime);
-            Vector3 barTransform = new Vector3(progressionBar, DisableBar.localScale.y,
+            float barWidth = finalProgressionBarValue * (cleanTimer / CleanTime);
+            Vector3 barScale = new Vector3(barWidth, DisableBar.localScale.y,
                 DisableBar.localScale.z);
-            DisableBar.localScale = barTransform;
+            DisableBar.localScale = barScale;
             if (cleanTimer >= CleanTime)
             {
                 isCleaning = false;
@@ -107,8 +107,8 @@ public class StationDisable : MonoBehaviour
         if (isCleaning)
             return;
 
-        Vector3 barTransform = new Vector3(0, DisableBar.localScale.y, DisableBar.localScale.z);
-        DisableBar.localScale = barTransform;
+        Vector3 barScale = new Vector3(0, DisableBar.localScale.y, DisableBar.localScale.z);
+        DisableBar.localScale = barScale;
         DisableBarHolder.SetActive(true);
         interactable._spr.color = interactable.SprInitColor;
         // The station leaves the disabled state but is flagged as being cleaned, so its trigger
