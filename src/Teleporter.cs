@@ -59,14 +59,14 @@ public class Teleporter : MonoBehaviour
     /// OnTriggerStay2D fires every physics step, so duplicates are refused here to keep each object
     /// moved once.
     /// </summary>
-    void AddObjectToList(Transform obj)
+    void AddObjectToList(Transform objectTransform)
     {
 		for (int i = 0; i < objects.Count; i++)
         {
-			if (objects[i] == obj)
+			if (objects[i] == objectTransform)
 				return;
         }
-		objects.Add(obj);
+		objects.Add(objectTransform);
     }
 
     void OnTriggerStay2D(Collider2D hit)
