@@ -32,8 +32,8 @@ public class SwapParticle : MonoBehaviour
         if (IsActive)
         {
             // Moves at most Velocity units per frame, so the speed depends on frame rate.
-            Vector2 localPosition = Vector2.MoveTowards(transform.position, finalTarget.position, Velocity);
-            transform.position = localPosition;
+            Vector2 nextPosition = Vector2.MoveTowards(transform.position, finalTarget.position, Velocity);
+            transform.position = nextPosition;
 
             // Stops within 1 unit of the target instead of landing exactly on it.
             if (Vector2.Distance(transform.position, finalTarget.position) < 1f)
