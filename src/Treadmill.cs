@@ -86,10 +86,10 @@ public class Treadmill : MonoBehaviour
             SlipperyWallL.transform.localPosition = posL;
             SlipperyWallR.transform.localPosition = posR;
         }
-        Vector2 sizeR = new Vector2(TreadmillSize, 0.2f);
+        Vector2 effectorSize = new Vector2(TreadmillSize, 0.2f);
         for (int i = 0; i < effectorColliders.Length; i++)
         {
-            effectorColliders[i].size = sizeR;
+            effectorColliders[i].size = effectorSize;
         }
     }
 
