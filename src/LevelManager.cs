@@ -65,7 +65,7 @@ public class LevelManager : MonoBehaviour
         var pausePressed = false;
         for (int i = 0; i < PlayersBase.Count; i++)
         {
-            if (PlayersBase[i].RewiredPlayer.GetButtonDown(26))
+            if (PlayersBase[i].RewiredPlayer.GetButtonDown(RewiredConsts.Action.Pause))
             {
                 pausePressed = true;
                 playerPause = PlayersBase[i].RewiredPlayer;
@@ -103,7 +103,7 @@ public class LevelManager : MonoBehaviour
         foreach(var player in PlayersBase)
         {
             // Players with these two ids are skipped and keep their current controllers.
-            if (player.RewiredPlayer.id == 9999999 || player.RewiredPlayer.id == 8)
+            if (player.RewiredPlayer.id == RewiredConsts.Player.System || player.RewiredPlayer.id == RewiredConsts.Player.System2)
                 continue;
             
             // Every other player needs an entry in PlayersJoysticks. FirstOrDefault returns null
@@ -206,7 +206,7 @@ public class LevelManager : MonoBehaviour
     void Update()
     {
         // Only the player who paused can resume, using the same action as pause.
-        if (IsPaused && playerPause != null && playerPause.GetButtonDown(26)) {
+        if (IsPaused && playerPause != null && playerPause.GetButtonDown(RewiredConsts.Action.Pause)) {
             ResumeGame();
             return;
         }
