@@ -179,17 +179,17 @@ public class EnemyBase : MonoBehaviour
         int layerMask = 1 << 13;
 
         // Ray from half of the enemy trasnform
-        RaycastHit2D hit = Physics2D.CircleCast(this.transform.position - new Vector3(1, 0, 0), 2f, Vector2.left, 100f, layerMask);
-        if (hit)
+        RaycastHit2D leftHit = Physics2D.CircleCast(this.transform.position - new Vector3(1, 0, 0), 2f, Vector2.left, 100f, layerMask);
+        if (leftHit)
         {
-            castleGate = hit.transform.GetComponent<CastleGate>();
+            castleGate = leftHit.transform.GetComponent<CastleGate>();
         }
 
         // Ray from half of the enemy trasnform
-        RaycastHit2D hit2 = Physics2D.CircleCast(this.transform.position + new Vector3(1, 0, 0), 2f, Vector2.right, 100f, layerMask);
-        if (hit2)
+        RaycastHit2D rightHit = Physics2D.CircleCast(this.transform.position + new Vector3(1, 0, 0), 2f, Vector2.right, 100f, layerMask);
+        if (rightHit)
         {
-            castleGate = hit2.transform.GetComponent<CastleGate>();
+            castleGate = rightHit.transform.GetComponent<CastleGate>();
         }
 
         // The sprite is mirrored when the gate lies to the left, so the facing direction is fixed
