@@ -222,8 +222,8 @@ public class EnemyAdvancedRanged : EnemyBase
     {
 
 
-        // Save advanced settings promt
-        AdvancedEnemySettings promt = (AdvancedEnemySettings)this.settings;
+        // Save advanced settings
+        AdvancedEnemySettings advancedSettings = (AdvancedEnemySettings)this.settings;
 
         // Temp number of enemies to instantiate
         int numberOfEnemiesToSpawn = 3;
@@ -234,41 +234,41 @@ public class EnemyAdvancedRanged : EnemyBase
         {
             case 1:
                 // Save number of enemies to spawn
-                numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players1;
+                numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players1;
                 break;
 
             case 2:
                 // Save number of enemies to spawn
-                numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players2;
+                numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players2;
                 break;
 
             case 3:
                 // Save number of enemies to spawn
-                numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players3;
+                numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players3;
                 break;
 
             case 4:
                 // Save number of enemies to spawn
-                numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players4;
+                numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players4;
                 break;
 
             case 0:
                 // Temporal fix for when games are started with level skip
                 if (WaveManager.Instance.Temp_NumberOfPlayers == 1)
                 {
-                    numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players1;
+                    numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players1;
                 }
                 else if (WaveManager.Instance.Temp_NumberOfPlayers == 2)
                 {
-                    numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players2;
+                    numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players2;
                 }
                 else if (WaveManager.Instance.Temp_NumberOfPlayers == 3)
                 {
-                    numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players3;
+                    numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players3;
                 }
                 else if (WaveManager.Instance.Temp_NumberOfPlayers == 4)
                 {
-                    numberOfEnemiesToSpawn = promt.BasicEnemiesSpawned.Players4;
+                    numberOfEnemiesToSpawn = advancedSettings.BasicEnemiesSpawned.Players4;
                 }
                 break;
         }
