@@ -185,7 +185,7 @@ public class EnemyAdvancedMelee : EnemyBase
     {
         // Minions are spawned before the state and stun flags change. This lets them read
         // IsStunned and the remaining stun time while those still hold the stunned values.
-        InstantiateBasicEnemiesCoroutine();
+        InstantiateBasicEnemies();
 
         // Stop Attack for edge cases
         attack.StopAttack();
@@ -211,7 +211,7 @@ public class EnemyAdvancedMelee : EnemyBase
     /// <summary>
     /// Instantiates the basic enemies on death
     /// </summary>
-    public void InstantiateBasicEnemiesCoroutine()
+    public void InstantiateBasicEnemies()
     {
         // Save advanced settings
         AdvancedEnemySettings advancedSettings = (AdvancedEnemySettings)this.settings;
