@@ -248,8 +248,8 @@ public class EnemyBasicRanged : EnemyBase
 
     public void Reset()
     {
-        CircleCollider2D col1 = GetComponent<CircleCollider2D>();
-        col1.radius = .2f;
+        CircleCollider2D col = GetComponent<CircleCollider2D>();
+        col.radius = .2f;
         Rigidbody2D rb = GetComponent<Rigidbody2D>();
         rb.gravityScale = 0f;
         rb.freezeRotation = true;
