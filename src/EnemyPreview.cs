@@ -97,7 +97,7 @@ public class EnemyPreview : MonoBehaviour
     IsTimerPaused = false;
     // The bar drains over the same seconds as the countdown, so it reaches empty as spawning
     // begins.
-    TimerBarFill.DOFillAmount(0f, (float)SpawnTime).SetEase(Ease.Linear);
+    TimerBarFill.DOFillAmount(0f, SpawnTime).SetEase(Ease.Linear);
     if (id == SpawnerId.A0)
     {
       // A negative X scale mirrors the portrait on left-side spawners so it faces inward.
@@ -118,7 +118,7 @@ public class EnemyPreview : MonoBehaviour
     SpawnTime = enemyPreviewTime;
     MyList = previews;
     IsTimerPaused = false;
-    TimerBarFill.DOFillAmount(0f, (float)SpawnTime).SetEase(Ease.Linear);
+    TimerBarFill.DOFillAmount(0f, SpawnTime).SetEase(Ease.Linear);
     if (id == SpawnerId.A0)
     {
       EnemyPortrait.rectTransform.localScale = new Vector3(-1, 1, 1);
