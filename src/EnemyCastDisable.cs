@@ -121,8 +121,7 @@ public class EnemyCastDisable : MonoBehaviour
         // Each disabler gets a range offset in [-0.5, 0.5), so a group does not stop at one spot,
         // e.g. a range of 6 becomes anything from 5.5 to 6.5.
         float randomize = UnityEngine.Random.Range(-0.5f, 0.5f);
-        float finalRange = CastRange + randomize;
-        CastRange = finalRange;
+        CastRange += randomize;
 
         // The bar stays hidden at zero scale until a target is chosen.
         ProgressBarHolder.localScale = new Vector3(0f, 0f,0f);

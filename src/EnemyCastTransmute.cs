@@ -114,8 +114,7 @@ public class EnemyCastTransmute : MonoBehaviour
 
         // The range offset for transmuters is narrower, in [-0.2, 0.2).
         float randomTransmuter = UnityEngine.Random.Range(-0.2f, 0.2f);
-        float finalRange = CastRange + randomTransmuter;
-        CastRange = finalRange;
+        CastRange += randomTransmuter;
 
         // The holder copies the sign of the caster's facing so the bar fills the right way.
         ProgressBarHolder.localScale = new Vector3(0f, 0f, 0f);
