@@ -139,31 +139,31 @@ public class EnemyCastDisable : MonoBehaviour
 
     float GetCastRange()
     {
-        float xP = 0f;
-        RaycastHit2D[] hit;
+        float targetAreaX = 0f;
+        RaycastHit2D[] hits;
 
-        // Casts toward the gate and takes the x of the first TargetArea hit; with no hit, xP stays
+        // Casts toward the gate and takes the x of the first TargetArea hit; with no hit, targetAreaX stays
         // 0 and the range is measured from x = 0.
         if (EnemyBase.castleGate.transform.localPosition.x > EnemyBase._tr.position.x)
         {
-            hit = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.right, Mathf.Infinity);
+            hits = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.right, Mathf.Infinity);
         }
         else
         {
-            hit = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.left, Mathf.Infinity);
+            hits = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.left, Mathf.Infinity);
         }
 
-        for (int i = 0; i < hit.Length; i++)
+        for (int i = 0; i < hits.Length; i++)
         {
-            if (hit[i].transform.GetComponent<TargetArea>())
+            if (hits[i].transform.GetComponent<TargetArea>())
             {
-                xP = hit[i].transform.localPosition.x;
+                targetAreaX = hits[i].transform.localPosition.x;
                 break;
             }
         }
 
         float randomize = UnityEngine.Random.Range(-0.5f, 0.5f);
-        float finalRange = Mathf.Abs(xP - EnemyBase.castleGate.transform.localPosition.x) + randomize;
+        float finalRange = Mathf.Abs(targetAreaX - EnemyBase.castleGate.transform.localPosition.x) + randomize;
         return finalRange;
     }
 

@@ -130,30 +130,30 @@ public class EnemyCastTransmute : MonoBehaviour
 
     float GetCastRange()
     {
-        float xP = 0f;
-        RaycastHit2D[] hit;
+        float targetAreaX = 0f;
+        RaycastHit2D[] hits;
 
-        // Gets the range from the first TargetArea hit toward the gate; without a hit, xP stays 0.
+        // Gets the range from the first TargetArea hit toward the gate; without a hit, targetAreaX stays 0.
         if (EnemyBase.castleGate.transform.localPosition.x > EnemyBase._tr.position.x)
         {
-            hit = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.right, Mathf.Infinity);
+            hits = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.right, Mathf.Infinity);
         }
         else
         {
-            hit = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.left, Mathf.Infinity);
+            hits = Physics2D.RaycastAll(EnemyBase._tr.localPosition, Vector2.left, Mathf.Infinity);
         }
 
-        for (int i = 0; i < hit.Length; i++)
+        for (int i = 0; i < hits.Length; i++)
         {
-            if (hit[i].transform.GetComponent<TargetArea>())
+            if (hits[i].transform.GetComponent<TargetArea>())
             {
-                xP = hit[i].transform.localPosition.x;
+                targetAreaX = hits[i].transform.localPosition.x;
                 break;
             }
         }
 
         float randomize = UnityEngine.Random.Range(-0.5f, 0.5f);
-        float finalRange = Mathf.Abs(xP - EnemyBase.castleGate.transform.localPosition.x) + randomize;
+        float finalRange = Mathf.Abs(targetAreaX - EnemyBase.castleGate.transform.localPosition.x) + randomize;
         return finalRange;
     }
 
