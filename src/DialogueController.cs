@@ -26,8 +26,8 @@ public class DialogueController : MonoBehaviour
 
     public bool GetSubmitButton()
     {
-        // Action id 6 is taken as submit; any player's press counts.
-        return ReInput.players.AllPlayers.Any(p => p.GetButtonDown(6));
+        // Any player's press counts.
+        return ReInput.players.AllPlayers.Any(p => p.GetButtonDown(RewiredConsts.Action.UISubmit));
     }
 
     public void Activate()

@@ -69,15 +69,15 @@ public class IntroCinematicManager : MonoBehaviour
             _anim.SetTrigger("Panel4");
         }
 
-        // Skipping needs action 35 held while action 36 is pressed. The return keeps the keyboard
+        // Skipping needs LB held while RB is pressed. The return keeps the keyboard
         // check from ending the cinematic a second time in the same frame.
-        if (GetJoystickAction(35) && GetJoystickActionDown(36))
+        if (GetJoystickAction(RewiredConsts.Action.LB) && GetJoystickActionDown(RewiredConsts.Action.RB))
         {
             IntroCinematicEnd();
             return;
         }
 
-        if (GetKeyboardActionDown(52))
+        if (GetKeyboardActionDown(RewiredConsts.Action.F10))
         {
             IntroCinematicEnd();
         }
