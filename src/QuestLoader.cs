@@ -84,61 +84,61 @@ public class QuestLoader
     {
         if (quest is ResourceQuest)
         {
-            var q = (ResourceQuest)quest;
-            var w = (ResourceWatcher)watcher;
-            w.SetQuestParameters(q.QuestItems);
-            Debug.Log("[Q.Loader]: Resources craft items: " + string.Join(", ", q.QuestItems
+            var resourceQuest = (ResourceQuest)quest;
+            var resourceWatcher = (ResourceWatcher)watcher;
+            resourceWatcher.SetQuestParameters(resourceQuest.QuestItems);
+            Debug.Log("[Q.Loader]: Resources craft items: " + string.Join(", ", resourceQuest.QuestItems
                 .Select(i => i.ResourceType.ToString())
                 .ToArray()));
         }
 
         if (quest is BountyQuest)
         {
-            var w = (BountyWatcher)watcher;
-            var baseType = (BountyQuest)quest;
+            var bountyWatcher = (BountyWatcher)watcher;
+            var bountyQuest = (BountyQuest)quest;
             // The cast follows the stored BountyType, not the asset's class, so a BountyType that
             // disagrees with the asset's subclass throws.
-            switch (baseType.BountyType)
+            switch (bountyQuest.BountyType)
             {
                 case BountyType.Flexible:
-                    var q = (FlexibleBounty)baseType;
-                    w.SetQuestParameters(q.Condition, q.EnemyTypes);
-                    Debug.Log("[Q.Loader]: Bounty: " + q.Condition + " 1 of each: " + q.EnemyTypes);
+                    var flexibleBounty = (FlexibleBounty)bountyQuest;
+                    bountyWatcher.SetQuestParameters(flexibleBounty.Condition, flexibleBounty.EnemyTypes);
+                    Debug.Log("[Q.Loader]: Bounty: " + flexibleBounty.Condition + " 1 of each: " + flexibleBounty.EnemyTypes);
                     break;
                 case BountyType.Specific:
-                    var q2 = (SpecificBounty)baseType;
-                    w.SetQuestParameters(q2.Condition, q2.QuestEnemies);
-                    Debug.Log("[Q.Loader]: Bounty: " + q2.Condition + " these enemies: " + string.Join(", ", q2.QuestEnemies
+                    var specificBounty = (SpecificBounty)bountyQuest;
+                    bountyWatcher.SetQuestParameters(specificBounty.Condition, specificBounty.QuestEnemies);
+                    Debug.Log("[Q.Loader]: Bounty: " + specificBounty.Condition + " these enemies: " + string.Join(", ", specificBounty.QuestEnemies
                         .Select(e => e.EnemyType.ToString())
                         .ToArray()));
                     break;
                 case BountyType.Generic:
-                    var q3 = (GenericBounty)baseType;
-                    w.SetQuestParameters(q3.Condition, q3.TypesOfEnemies);
-                    Debug.Log("[Q.Loader]: Bounty: " + q3.Condition + " " + q3.TypesOfEnemies + " different types of enemies.");
+                    var genericBounty = (GenericBounty)bountyQuest;
+                    bountyWatcher.SetQuestParameters(genericBounty.Condition, genericBounty.TypesOfEnemies);
+                    Debug.Log("[Q.Loader]: Bounty: " + genericBounty.Condition + " " + genericBounty.TypesOfEnemies + " different types of enemies.");
                     break;
             }
         }
 
         if (quest is CompletionQuest)
         {
-            var w = (CompletionWatcher)watcher;
-            var baseType = (CompletionQuest)quest;
+            var completionWatcher = (CompletionWatcher)watcher;
+            var completionQuest = (CompletionQuest)quest;
             // For completion quests the branch follows quest.Type, so a Type other than the two
             // completion types sets no parameters.
             switch (quest.Type)
             {
                 case QuestType.CompletionCastleHealth:
-                    var q = (CompletionCastleHealth)baseType;
-                    w.SetQuestParameters(q.CastleHealthPercentage);
-                    Debug.Log("[Q.Loader]: Completion target Castle HP: " + q.CastleHealthPercentage);
+                    var castleHealthQuest = (CompletionCastleHealth)completionQuest;
+                    completionWatcher.SetQuestParameters(castleHealthQuest.CastleHealthPercentage);
+                    Debug.Log("[Q.Loader]: Completion target Castle HP: " + castleHealthQuest.CastleHealthPercentage);
                     break;
                 case QuestType.CompletionEnemyDamage:
-                    var q2 = (CompletionEnemyDamage)baseType;
-                    w.SetQuestParameters(q2.EnemyTypes);
+                    var enemyDamageQuest = (CompletionEnemyDamage)completionQuest;
+                    completionWatcher.SetQuestParameters(enemyDamageQuest.EnemyTypes);
                     // EnemyTypes is compared with the flags built in
                     // QuestStatsFinder.GetCompletionDamages.
-                    Debug.Log("[Q.Loader]: Completion don't take damage from enemies: " + q2.EnemyTypes);
+                    Debug.Log("[Q.Loader]: Completion don't take damage from enemies: " + enemyDamageQuest.EnemyTypes);
                     break;
             }
         }
