@@ -102,13 +102,13 @@ public class QuestManager : MonoBehaviour
 
         // The last argument selects the saved quest slot, matching the watcher index passed to
         // AddWatcher below.
-        var q2 = DataHelper.GetLevelQuest(Diff, Arc, Level, DataManager.Instance.Data, 1);
-        var q3 = DataHelper.GetLevelQuest(Diff, Arc, Level, DataManager.Instance.Data, 2);
+        var savedQuest2 = DataHelper.GetLevelQuest(Diff, Arc, Level, DataManager.Instance.Data, 1);
+        var savedQuest3 = DataHelper.GetLevelQuest(Diff, Arc, Level, DataManager.Instance.Data, 2);
         
 		// Quests already saved as complete get no watcher, so their events are ignored for the
 		// rest of the level.
-		if (q2 != null && quest2 != null && !q2.isComplete) Quest2Watcher = _questLoader.AddWatcher(1, quest2.Type, quest2);
-		if (q3 != null && quest3 != null && !q3.isComplete) Quest3Watcher = _questLoader.AddWatcher(2, quest3.Type, quest3);
+		if (savedQuest2 != null && quest2 != null && !savedQuest2.isComplete) Quest2Watcher = _questLoader.AddWatcher(1, quest2.Type, quest2);
+		if (savedQuest3 != null && quest3 != null && !savedQuest3.isComplete) Quest3Watcher = _questLoader.AddWatcher(2, quest3.Type, quest3);
 		
 		// Subscribed once per call; calling twice without completing the level would validate
 		// twice.
@@ -236,23 +236,23 @@ public class QuestManager : MonoBehaviour
     {
 	    if (Quest2Watcher != null && Quest2Watcher is CompletionWatcher)
 	    {
-			    var c = (CompletionWatcher)Quest2Watcher;
+			    var completionWatcher = (CompletionWatcher)Quest2Watcher;
 				// Bitwise overlap: any shared flag between the quest's damage types and the
 				// event's types is a match.
-				if((c.QuestDamageTypes & damageTypes) != 0)
+				if((completionWatcher.QuestDamageTypes & damageTypes) != 0)
 				{
 					index = 1;
-					return c;
+					return completionWatcher;
 				}
 	    }
 	    
 	    if (Quest3Watcher != null && Quest3Watcher is CompletionWatcher)
 	    {
-			    var c = (CompletionWatcher)Quest3Watcher;
-                if((c.QuestDamageTypes & damageTypes) != 0)
+			    var completionWatcher = (CompletionWatcher)Quest3Watcher;
+                if((completionWatcher.QuestDamageTypes & damageTypes) != 0)
 			    {
 				    index = 2;
-				    return c;
+				    return completionWatcher;
 			    }
 	    }
 
@@ -266,20 +266,20 @@ public class QuestManager : MonoBehaviour
 	    Debug.Log($"Validating resources quest: ");
 	    
 	    // Throws if the watcher is not a ResourceWatcher.
-	    var w = (ResourceWatcher)watcher;
+	    var resourceWatcher = (ResourceWatcher)watcher;
 	    
-	    if(w.Verify(craftedResources)) DataManager.Instance.SaveQuest(w.QuestIndex);
+	    if(resourceWatcher.Verify(craftedResources)) DataManager.Instance.SaveQuest(resourceWatcher.QuestIndex);
     }
     
     public void ValidateQuest(QuestWatcher watcher, int questIndex, FlexBountyEnemies enemyTypes)
     {
 	    if (watcher == null) return;
-	    var w = (BountyWatcher)watcher;
-	    if (w.Verify(enemyTypes))
+	    var bountyWatcher = (BountyWatcher)watcher;
+	    if (bountyWatcher.Verify(enemyTypes))
 	    {
 		    QuestHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
 		    QuestPauseHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
-		    DataManager.Instance.SaveQuest(w.QuestIndex);
+		    DataManager.Instance.SaveQuest(bountyWatcher.QuestIndex);
 	    }
     }
     
@@ -287,15 +287,15 @@ public class QuestManager : MonoBehaviour
     {
 	    if (watcher == null) return;
 	    
-	    var w = (BountyWatcher)watcher;
-	    if (w.Verify(enemies))
+	    var bountyWatcher = (BountyWatcher)watcher;
+	    if (bountyWatcher.Verify(enemies))
 	    {
 		    // Marks the info complete so the victory screen shows it without reloading saved data.
 		    _questsInfo[questIndex].IsComplete = true;
 		    QuestHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
 		    QuestPauseHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
 		    HUDManager.Instance.SetVictoryQuestsHUD(_questsInfo);
-		    DataManager.Instance.SaveQuest(w.QuestIndex);
+		    DataManager.Instance.SaveQuest(bountyWatcher.QuestIndex);
 	    }
     }
 
@@ -303,12 +303,12 @@ public class QuestManager : MonoBehaviour
     {
 	    if (watcher == null) return;
 	    
-	    var w = (BountyWatcher)watcher;
-	    if (w.VerifyGenericBounty(differentEnemies))
+	    var bountyWatcher = (BountyWatcher)watcher;
+	    if (bountyWatcher.VerifyGenericBounty(differentEnemies))
 	    {
 		    QuestHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
 		    QuestPauseHUD.Instance.UpdateStatus(questIndex, _questsInfo[questIndex], QuestState.Complete);
-		    DataManager.Instance.SaveQuest(w.QuestIndex);
+		    DataManager.Instance.SaveQuest(bountyWatcher.QuestIndex);
 	    }
     }
     
@@ -316,16 +316,16 @@ public class QuestManager : MonoBehaviour
     {
 	    if (watcher == null) return;
 	    Debug.Log($"Validating completion quest. Castle HP: " + castleHpPercetage);
-	    var w = (CompletionWatcher)watcher;
-	    if (w.Verify(castleHpPercetage)) DataManager.Instance.SaveQuest(w.QuestIndex);
+	    var completionWatcher = (CompletionWatcher)watcher;
+	    if (completionWatcher.Verify(castleHpPercetage)) DataManager.Instance.SaveQuest(completionWatcher.QuestIndex);
     }
     
     public void ValidateQuest(QuestWatcher watcher, EnemyDamageType damageTypes)
     {
 	    if (watcher == null) return;
 	    Debug.Log($"Validating completion quest. Enemies which caused dmg or casts: " + damageTypes);
-	    var w = (CompletionWatcher)watcher;
-	    if (w.Verify(damageTypes)) DataManager.Instance.SaveQuest(w.QuestIndex);
+	    var completionWatcher = (CompletionWatcher)watcher;
+	    if (completionWatcher.Verify(damageTypes)) DataManager.Instance.SaveQuest(completionWatcher.QuestIndex);
     }
     
 }
