@@ -30,8 +30,7 @@ public class QuestManager : MonoBehaviour
             if (_instance != null) return _instance;
             
             var go = new GameObject("Quest Manager");
-            var questManager = go.AddComponent<QuestManager>();
-            _instance = questManager;
+            _instance = go.AddComponent<QuestManager>();
             return _instance;
         }
         set => _instance = value;

@@ -55,26 +55,19 @@ public class QuestStatsFinder
         var levelStats = LevelStats.Instance;
         var craftedResources = new List<ResourcesEntry>();
 
-        int rawFuel = levelStats.RawFuel;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = rawFuel, ResourceType = QuestResourceType.RawFuel });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.RawFuel, ResourceType = QuestResourceType.RawFuel });
 
-        int fuel = levelStats.Fuel;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = fuel, ResourceType = QuestResourceType.Fuel });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.Fuel, ResourceType = QuestResourceType.Fuel });
 
-        int rawAmmo = levelStats.RawAmmo;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = rawAmmo, ResourceType = QuestResourceType.RawAmmo });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.RawAmmo, ResourceType = QuestResourceType.RawAmmo });
 
-        int baseAmmo = levelStats.BaseAmmo;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = baseAmmo, ResourceType = QuestResourceType.BaseAmmo });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.BaseAmmo, ResourceType = QuestResourceType.BaseAmmo });
 
-        int damageAmmo = levelStats.DamageAmmo;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = damageAmmo, ResourceType = QuestResourceType.DamageBullet });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.DamageAmmo, ResourceType = QuestResourceType.DamageBullet });
 
-        int slowAmmo = levelStats.SlowAmmo;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = slowAmmo, ResourceType = QuestResourceType.SlowBullet });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.SlowAmmo, ResourceType = QuestResourceType.SlowBullet });
         
-        int stunAmmo = levelStats.StunAmmo;
-        craftedResources.Add(new ResourcesEntry { NumberOfResources = stunAmmo, ResourceType = QuestResourceType.StunBullet });
+        craftedResources.Add(new ResourcesEntry { NumberOfResources = levelStats.StunAmmo, ResourceType = QuestResourceType.StunBullet });
 
         return craftedResources;
     }
