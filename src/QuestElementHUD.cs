@@ -23,8 +23,7 @@ public class QuestElementHUD : MonoBehaviour
         }
         else if (info.Type == QuestType.SpecificBounty)
         {
-            var numberOfEnemies = info.NumberOfEnemies;
-            if (numberOfEnemies != null)
+            if (info.NumberOfEnemies != null)
             {
                 // ShortDescription is a format string, and {0} takes the enemy count.
                 Text.text = string.Format(Text.text, info.NumberOfEnemies);

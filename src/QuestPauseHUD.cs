@@ -52,8 +52,7 @@ public class QuestPauseHUD : MonoBehaviour
 
         if (quest.Type == QuestType.SpecificBounty)
         {
-            var numberOfEnemies = quest.NumberOfEnemies;
-            if (numberOfEnemies != null)
+            if (quest.NumberOfEnemies != null)
             {
                 questElement.Text.text = $"{questPrefix}{string.Format(quest.Description, quest.NumberOfEnemies)}";
                 return;

@@ -23,13 +23,11 @@ public class QuestUI : MonoBehaviour
         // descriptions are shown as they are.
         if (quest.Type == QuestType.SpecificBounty)
         {
-            var number = quest.NumberOfEnemies;
-            QuestDescription.text = string.Format(quest.Description, number);
+            QuestDescription.text = string.Format(quest.Description, quest.NumberOfEnemies);
         }
         else if (quest.Type == QuestType.Resource && quest.Resources.Any() && quest.Resources[0].ResourceType == QuestResourceType.DamageBullet)
         {
-            var number = quest.Resources[0].NumberOfResources;
-            QuestDescription.text = string.Format(quest.Description, number);
+            QuestDescription.text = string.Format(quest.Description, quest.Resources[0].NumberOfResources);
         }
         else
         {

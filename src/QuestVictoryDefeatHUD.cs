@@ -24,19 +24,15 @@ public class QuestVictoryDefeatHUD : MonoBehaviour
         Bunny.ToggleState(Quest.IsComplete ? QuestState.Complete : QuestState.Incomplete);
 
         // "Quest" is the fallback when the key has no text.
-        var locaText = LocalizationManager.Instance.GetText("keyQuest", "Quest");
-
-        Name.text = locaText + " " + tempIndex;
+        Name.text = LocalizationManager.Instance.GetText("keyQuest", "Quest") + " " + tempIndex;
 
         if(quest.Type == QuestType.SpecificBounty)
         {
-            var numberOfEnemies = quest.NumberOfEnemies;
-            Description.text = string.Format(quest.Description, numberOfEnemies);
+            Description.text = string.Format(quest.Description, quest.NumberOfEnemies);
         }
         else if(quest.Type == QuestType.Resource && quest.Resources.Any() && quest.Resources[0].ResourceType == QuestResourceType.DamageBullet)
         {
-            var numberOfResources = quest.Resources[0].NumberOfResources;
-            Description.text = string.Format(quest.Description, numberOfResources);
+            Description.text = string.Format(quest.Description, quest.Resources[0].NumberOfResources);
         }
         else
         {
