@@ -12,13 +12,13 @@ public class QuestUI : MonoBehaviour
     public Material IncompleteMaterial;
     public Material CompleteMaterial;
 
-    public void ChangeText(QuestInfo quest, int tempIndex)
+    public void ChangeText(QuestInfo quest, int questNumber)
     {
         // Completed quests use the complete material on both the name and the description.
         QuestName.fontMaterial = quest.IsComplete ? CompleteMaterial : IncompleteMaterial;
         QuestDescription.fontMaterial = quest.IsComplete ? CompleteMaterial : IncompleteMaterial;
 
-        QuestName.text = LocalizationManager.Instance.GetText("keyQuest", "Quest") + " " + tempIndex;
+        QuestName.text = LocalizationManager.Instance.GetText("keyQuest", "Quest") + " " + questNumber;
         // Only these quest types fill a {0} placeholder in the description with a count; other
         // descriptions are shown as they are.
         if (quest.Type == QuestType.SpecificBounty)

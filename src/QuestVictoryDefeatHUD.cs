@@ -12,9 +12,9 @@ public class QuestVictoryDefeatHUD : MonoBehaviour
     public QuestInfo Quest { get; private set; }
 
     /// <summary>
-    /// tempIndex is the one-based number shown after the localized "Quest" label.
+    /// questNumber is the one-based number shown after the localized "Quest" label.
     /// </summary>
-    public void OnVictoryDisplayed(QuestInfo quest, int tempIndex)
+    public void OnVictoryDisplayed(QuestInfo quest, int questNumber)
     {
         Quest = quest;
 
@@ -24,7 +24,7 @@ public class QuestVictoryDefeatHUD : MonoBehaviour
         Bunny.ToggleState(Quest.IsComplete ? QuestState.Complete : QuestState.Incomplete);
 
         // "Quest" is the fallback when the key has no text.
-        Name.text = LocalizationManager.Instance.GetText("keyQuest", "Quest") + " " + tempIndex;
+        Name.text = LocalizationManager.Instance.GetText("keyQuest", "Quest") + " " + questNumber;
 
         if(quest.Type == QuestType.SpecificBounty)
         {
