@@ -57,24 +57,24 @@ public class BountyWatcher : QuestWatcher
         var meetAmount = 0;
         for (int i = 0; i < Enemies.Count; i++)
         {
-            var q = Enemies[i];
+            var required = Enemies[i];
 	        
             for (int j = 0; j < enemiesHit.Count; j++)
             {
-                var e = enemiesHit[j];
+                var hit = enemiesHit[j];
 	            
-                if (e.EnemyType != q.EnemyType) continue;
-                Debug.Log($"[Bounty]: Hit enemies type: {e.EnemyType}, amount: {e.NumberOfEnemies}");
-                Debug.Log($"[Bounty]: Quest enemies type: {q.EnemyType}, amount: {q.NumberOfEnemies}");
+                if (hit.EnemyType != required.EnemyType) continue;
+                Debug.Log($"[Bounty]: Hit enemies type: {hit.EnemyType}, amount: {hit.NumberOfEnemies}");
+                Debug.Log($"[Bounty]: Quest enemies type: {required.EnemyType}, amount: {required.NumberOfEnemies}");
                 // One hit entry of a required type below its amount fails the whole quest at once.
-                if (e.NumberOfEnemies >= q.NumberOfEnemies)
+                if (hit.NumberOfEnemies >= required.NumberOfEnemies)
                 {
-                    Debug.Log($"[Bounty]: {q.EnemyType} meets the necessary amount !");
+                    Debug.Log($"[Bounty]: {required.EnemyType} meets the necessary amount !");
                     meetAmount++;
                 }
                 else
                 {
-                    Debug.Log($"[Bounty]: {q.EnemyType} DOESN'T meet the necessary amount ! Quest failed.");
+                    Debug.Log($"[Bounty]: {required.EnemyType} DOESN'T meet the necessary amount ! Quest failed.");
                     return false;
                 }
             }

@@ -22,9 +22,9 @@ public class ResourceWatcher : QuestWatcher
 	/// <summary>
 	/// Resource quests are maximums: crafting exactly the limit still passes.
 	/// </summary>
-	private bool CompletionCondition (int crafted, int quest)
+	private bool CompletionCondition (int crafted, int maximum)
 	{
-		return crafted <= quest;
+		return crafted <= maximum;
 	}
 
     public override bool Verify(List<ResourcesEntry> craftedResources)
@@ -32,20 +32,20 @@ public class ResourceWatcher : QuestWatcher
 	    // Required resources never crafted are skipped, so they pass with zero.
 	    for (int i = 0; i < QuestResources.Count; i++)
 	    {
-			var q = QuestResources[i];
+			var questResource = QuestResources[i];
 			// Example: limit 3 wood, crafted 4 wood, so 4 <= 3 is false and the quest fails.
 			for (int j = 0; j < craftedResources.Count; j++) 
             {
-				var c = craftedResources[j];
+				var craftedResource = craftedResources[j];
                 
-				if (c.ResourceType != q.ResourceType) continue;
+				if (craftedResource.ResourceType != questResource.ResourceType) continue;
 	            
-				Debug.Log($"[RWatcher]: Resource: {q.ResourceType}");
-                Debug.Log($"[RWatcher]:{q.ResourceType} Max: {q.NumberOfResources}, Crafted: {c.NumberOfResources}");
+				Debug.Log($"[RWatcher]: Resource: {questResource.ResourceType}");
+                Debug.Log($"[RWatcher]:{questResource.ResourceType} Max: {questResource.NumberOfResources}, Crafted: {craftedResource.NumberOfResources}");
 	            
-                if (CompletionCondition(c.NumberOfResources, q.NumberOfResources)) continue;
+                if (CompletionCondition(craftedResource.NumberOfResources, questResource.NumberOfResources)) continue;
                 
-                Debug.Log($"[RWatcher]: Player crafted at least or more than {q.NumberOfResources}. Quest failed.");
+                Debug.Log($"[RWatcher]: Player crafted at least or more than {questResource.NumberOfResources}. Quest failed.");
                 return false;
 			}
 	    }
