@@ -83,7 +83,7 @@ public class DialogueArc : MonoBehaviour
 
         yield return new WaitForSeconds(0.2f);
         // Players are fetched after 0.3 s so LevelManager has spawned them.
-        players = LevelManager.Instance.PlayersBase.ToArray() as PlayerBase[];
+        players = LevelManager.Instance.PlayersBase.ToArray();
 
         for (int i = 0; i < players.Length; i++)
         {

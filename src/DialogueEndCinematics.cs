@@ -26,7 +26,7 @@ public class DialogueEndCinematics : MonoBehaviour
     {
         // Waits 0.5 s so players have spawned before their input is blocked.
         yield return new WaitForSeconds(0.5f);
-        players = LevelManager.Instance.PlayersBase.ToArray() as PlayerBase[];
+        players = LevelManager.Instance.PlayersBase.ToArray();
 
         for (int i = 0; i < players.Length; i++)
         {

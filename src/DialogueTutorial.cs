@@ -41,7 +41,7 @@ public class DialogueTutorial : MonoBehaviour
         WaveManager.Instance.IsPaused = true;
 
         yield return new WaitForSeconds(0.2f);
-        players = LevelManager.Instance.PlayersBase.ToArray() as PlayerBase[];
+        players = LevelManager.Instance.PlayersBase.ToArray();
 
         for (int i = 0; i < players.Length; i++)
         {
