@@ -194,10 +194,10 @@ public class QuestManager : MonoBehaviour
 	    if (completionWatcher.QuestBeingWatched.IsComplete) return;
 	    
 	    // Percentage of castle HP left, compared against the watcher's minimum.
-	    var value = _questFinder.GetCastleHpPercentage();
-	    QuestHUD.Instance.UpdateStatus(index, _questsInfo[index], completionWatcher.Verify(value) ? QuestState.InProgress : QuestState.Failed);
-		QuestPauseHUD.Instance.UpdateStatus(index, _questsInfo[index], completionWatcher.Verify(value) ? QuestState.InProgress : QuestState.Failed);
-        Debug.Log("Quest Manager: Castle damaged: " + value);
+	    var castleHpPercentage = _questFinder.GetCastleHpPercentage();
+	    QuestHUD.Instance.UpdateStatus(index, _questsInfo[index], completionWatcher.Verify(castleHpPercentage) ? QuestState.InProgress : QuestState.Failed);
+		QuestPauseHUD.Instance.UpdateStatus(index, _questsInfo[index], completionWatcher.Verify(castleHpPercentage) ? QuestState.InProgress : QuestState.Failed);
+        Debug.Log("Quest Manager: Castle damaged: " + castleHpPercentage);
     }
 	
     /// <summary>
